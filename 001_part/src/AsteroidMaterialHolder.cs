@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AsteroidMaterialHolder : MonoBehaviour {
+    public Material CloseMaterial;
+}

@@ -1,0 +1,7 @@
+public enum QuestLogItem
+{
+    LookIntoSun,
+    BlowUpAsteroid,
+    LookAtHologramPlanet,
+    PressExitButton
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RenderCamera : MonoBehaviour
+{
+   private void Start ()
+	{
+        var cam = GetComponent<Camera>();
+	    cam.enabled = false;
+	    cam.Render();
+    }
+}

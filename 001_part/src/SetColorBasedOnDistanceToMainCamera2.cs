@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class SetColorBasedOnDistanceToMainCamera2 : MonoBehaviour {
+	public float FarDistance = 20.0f;
+	public float CloseDistance  = 10.0f;
+
+    private Renderer rend;
+    private int camDistanceID;
+
+	// Use this for initialization
+    void Start()
+    {
+        camDistanceID = Shader.PropertyToID("_CamDistance");
+        rend = GetComponent<Renderer>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		var distance = Vector3.Distance(transform.position, Camera.main.transform.position);
+		
+		if (distance > FarDistance) {
+			return;
+		}else {
+		    if (distance < CloseDistance)
+		    {
+			    return;
+		    }
+		}
+		
+		var difference = FarDistance - CloseDistance;
+		var campos = distance - CloseDistance;
+		var newDistance = 1-(campos/difference);
+
+		rend.material.SetFloat(camDistanceID, newDistance);
+		
+	}
+}

@@ -1,0 +1,7 @@
+namespace Tobii.EyeX.Client.Foundation
+{
+    public interface IClientStateConsumer
+    {
+        void SetStateProvider(IClientStateProvider stateProvider);
+    }
+}

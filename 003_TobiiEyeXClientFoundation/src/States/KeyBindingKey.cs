@@ -1,0 +1,11 @@
+namespace Tobii.EyeX.Client.Foundation.States
+{
+    public enum KeyBindingKey
+    {
+        Activate,
+        Pan,
+        PanStep,
+        PanLock,
+        Zoom,
+    }
+}

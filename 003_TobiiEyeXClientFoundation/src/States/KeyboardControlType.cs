@@ -1,0 +1,8 @@
+namespace Tobii.EyeX.Client.Foundation.States
+{
+    public enum KeyboardControlType
+    {
+        EyeXButton,
+        MultiKey,
+    }
+}

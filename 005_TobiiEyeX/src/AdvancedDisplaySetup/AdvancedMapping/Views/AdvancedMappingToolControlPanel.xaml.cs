@@ -1,0 +1,10 @@
+namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Views
+{
+    public partial class AdvancedMappingToolControlPanel
+    {
+        public AdvancedMappingToolControlPanel()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Views
+{
+    public partial class AdvancedMappingToolSideView
+    {
+        public AdvancedMappingToolSideView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Views
+{
+    public partial class AdvancedMappingToolTopView
+    {
+        public AdvancedMappingToolTopView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Frontend.WiX.Core.Abstractions
+{
+	public interface INotifier
+	{
+		void ShowError(string text);
+	}
+}

@@ -1,0 +1,8 @@
+namespace Frontend.WiX.Core.Diagnostics
+{
+	public enum LogLevel
+	{
+		Info,
+		Error
+	}
+}

@@ -2,7 +2,7 @@ namespace Frontend
 {
     using System;
     using System.Threading;
-    using Tobii.EyeTracking.Common;
+    using Tobii.EyeX.Common;
 
     /// <summary>
     /// Inter-process signalling.

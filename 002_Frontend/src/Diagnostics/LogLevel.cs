@@ -1,5 +1,5 @@
 /*
- * Log levels ordered by detail, from Error at 0 to Debug at 3.
+ * Log levels ordered by detail, from Error at 0 to Debug at 3, then Critical and Warning.
  */
 namespace Frontend.Diagnostics
 {
@@ -8,6 +8,8 @@ namespace Frontend.Diagnostics
 		Error       = 0,
 		Information = 1,
 		Verbose     = 2,
-		Debug       = 3
+		Debug       = 3,
+		Critical,
+		Warning
 	}
 }

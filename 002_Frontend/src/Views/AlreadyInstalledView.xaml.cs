@@ -9,6 +9,7 @@ namespace Frontend.Views
     {
         public AlreadyInstalledView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Frontend.Views
     {
         public ErrorPageView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Frontend.Views
     {
         public InstallingPageView()
         {
+            InitializeComponent();
         }
     }
 }

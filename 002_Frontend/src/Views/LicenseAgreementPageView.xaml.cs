@@ -12,6 +12,7 @@ namespace Frontend.Views
     {
         public LicenseAgreementPageView()
         {
+            InitializeComponent();
         }
 
         internal void LoadLicense(string eulaFilePath)

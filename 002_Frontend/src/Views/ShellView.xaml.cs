@@ -11,6 +11,7 @@ namespace Frontend.Views
     {
         public ShellView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -37,6 +37,8 @@ namespace Frontend.Burn.Diagnostics
                 case Frontend.Diagnostics.LogLevel.Warning:
                     return LogLevel.Verbose;
                 case Frontend.Diagnostics.LogLevel.Information:
+                case Frontend.Diagnostics.LogLevel.Verbose:
+                case Frontend.Diagnostics.LogLevel.Debug:
                     return LogLevel.Debug;
 				default:
                     throw new NotSupportedException("Unknown log level.");

@@ -4,7 +4,7 @@
  */
 using System;
 
-namespace Tobii.EyeTracking.Common
+namespace Tobii.EyeX.Common
 {
     /// <summary>
     /// Skeleton implementation of the IDisposable pattern.

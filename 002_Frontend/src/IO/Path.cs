@@ -1,0 +1,17 @@
+/*
+ * A file-system path as given, the common base of FilePath and DirectoryPath.
+ */
+namespace Frontend.IO
+{
+    public abstract class Path
+    {
+        protected Path(string path)
+        {
+            FullPath = path;
+        }
+
+        public string FullPath { get; }
+
+        public override string ToString() => FullPath;
+    }
+}

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 using System.Windows;
+using Frontend;
 using Tobii.Common.Logging;
 using Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.ViewModels;
 using Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Views;
@@ -137,11 +138,16 @@ namespace Tobii.EyeX.AdvancedDisplaySetup
 
                     application.Run();
                 }
+                else
+                {
+                    _singleInstanceGuard.SignalToExistingInstance();
+                }
             }
         }
 
         private static void DisposeLogging()
         {
+            System.Diagnostics.Trace.Close();
         }
     }
 }

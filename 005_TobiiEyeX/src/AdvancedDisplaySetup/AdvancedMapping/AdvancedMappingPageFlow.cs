@@ -85,8 +85,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
                     return;
                 }
 
-                // When monitor selection page is skipped, we should not show the instructions page.
-                SetPageModels(GetPageModels().Where(x => x.PageType > PageType.Instructions).ToArray());
+                // When monitor selection page is skipped, we should not show it again (Back).
+                SetPageModels(GetPageModels().Where(x => x.PageType > PageType.MonitorSelection).ToArray());
             }
         }
 

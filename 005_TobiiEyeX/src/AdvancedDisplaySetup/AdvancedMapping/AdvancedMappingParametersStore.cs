@@ -76,7 +76,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
         private Angle GetAngleFromNode<TProperty>(Expression<Func<TProperty>> property, AngleUnit angleUnit)
         {
             double value;
-            if (Double.TryParse(_xmlDocument.GetValueFromNode(RootNode, property), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value))
+            if (Double.TryParse(_xmlDocument.GetValueFromNode(RootNode, property), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out value))
             {
                 return FromSpecifiedAngleUnit(value, angleUnit);
             }
@@ -86,7 +86,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
         private Length GetLengthFromNode<TProperty>(Expression<Func<TProperty>> property, LengthUnit lengthUnit)
         {
             double value;
-            if (Double.TryParse(_xmlDocument.GetValueFromNode(RootNode, property), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value))
+            if (Double.TryParse(_xmlDocument.GetValueFromNode(RootNode, property), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out value))
             {
                 return Length.FromSpecifiedLengthUnit(value, lengthUnit);
             }

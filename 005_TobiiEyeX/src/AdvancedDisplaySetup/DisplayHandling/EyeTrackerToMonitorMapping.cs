@@ -4,7 +4,6 @@ using Tobii.EyeX.Common.Extensions;
 using Tobii.EyeX.Config;
 using Tobii.EyeX.Configuration.Common;
 using Tobii.EyeX.Configuration.Common.DisplayHandling;
-using Tobii.EyeX.Configuration.Common.Resources;
 using Tobii.StreamEngine.Net;
 
 namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling

@@ -7,7 +7,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
   public sealed class UnknownMapping : EyeTrackerToMonitorMapping
   {
     public UnknownMapping(System.Uri eyeTrackerUrl, PhysicalMonitorInstanceId monitorInstanceId)
-        : base(eyeTrackerUrl, monitorInstanceId, new StreamEngine.Net.DisplayArea()) {
+        : base(eyeTrackerUrl, monitorInstanceId, new Tobii.StreamEngine.Net.DisplayArea()) {
       MappingMode = MappingMode.Unknown;
     }
 

@@ -42,6 +42,9 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
       }
     }
 
+    protected override void Dispose(bool disposeManaged) {
+    }
+
     private void OnLog(IntPtr logcontext, LogLevel level, string text) {
       this.LogDebug(string.Format("Stream Engine native: [{0}] {1}", level, text));
     }

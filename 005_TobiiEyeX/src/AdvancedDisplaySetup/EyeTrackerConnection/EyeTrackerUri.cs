@@ -24,7 +24,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
     }
 
     public static EyeTrackerUri CreateUri(Protocol protocol, string productId) {
-      if (protocol == Protocol.TCP) {
+      if (protocol == Protocol.TcpIP) {
         return CreateTcpUri(productId);
       }
       return CreateUsbUri(productId);

@@ -10,7 +10,6 @@ using Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Localization;
 using Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling;
 using Tobii.EyeX.Config;
 using Tobii.EyeX.Configuration.Common;
-using Tobii.EyeX.Configuration.Common.Converters;
 using Tobii.EyeX.Configuration.Common.DisplayHandling;
 using Tobii.EyeX.Configuration.Common.Presentation;
 using Tobii.EyeX.Configuration.Common.Localization;

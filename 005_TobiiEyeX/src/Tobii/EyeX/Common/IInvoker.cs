@@ -1,0 +1,9 @@
+using System;
+
+namespace Tobii.EyeX.Common
+{
+    public interface IInvoker
+    {
+        void BeginInvoke(Action action);
+    }
+}

@@ -43,6 +43,7 @@ public class ExitButtonAnimated : MonoBehaviour
 
 	public void Run()
 	{
+		_doCheckForInput = true;
 	}
 
 	private void SetInitalStates()

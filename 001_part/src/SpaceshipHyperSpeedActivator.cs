@@ -128,7 +128,7 @@ public class SpaceshipHyperSpeedActivator : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.Log(e.Message);
+            UnityEngine.Debug.Log(e.Message);
         }
 
 

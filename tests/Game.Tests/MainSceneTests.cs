@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+using Xunit;
+
+/// The main scene's jobs, on MainScene's scene.
+public class MainSceneTests
+{
+    static float Yaw(Transform t) => (float)(Math.Atan2(t.forward.x, t.forward.z) * 180 / Math.PI);
+
+    [Fact]
+    public void Hud_ShowsItsMessagesInOrder_SkippingAQuestAlreadyDone_ThenTheExitMessage()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(Player.Frame);
+        var hud = Player.Find<TextMesh>("HUD");
+        var texts = new List<string>();
+        player.Gaze(GameObject.Find("Sun"));
+        player.Run(16, () => { if (hud.text != (texts.LastOrDefault() ?? "")) texts.Add(hud.text); });
+        var expected = new[] { "Hi, pilot!", "The autopilot is on.", "hit the space bar", "Look around", "Alert!", "Leaving the asteroid belt.", "exit button" };
+        Assert.Equal(expected.Length, texts.Count);
+        for (var i = 0; i < expected.Length; i++) Assert.Contains(expected[i], texts[i]);
+        Assert.True(Player.Manager.HeadMountMessageHasBeenActivated);
+
+        var sounds = player.Log.Count(l => l.StartsWith("Sound HUD"));
+        Player.Manager.ExitButtonIsPressed = true;
+        player.Run(2.5f);
+        Assert.Equal("Leaving the game.\nEntering hyperspace.", hud.text);
+        Assert.Equal(sounds, player.Log.Count(l => l.StartsWith("Sound HUD")));
+    }
+
+    [Fact]
+    public void HeadMount_MovesTheCameraToTheHead_UnlocksIt_AndHandsOverToFreeView()
+    {
+        var player = new Player(MainScene.Build(camera: eye =>
+        {
+            eye.GetComponent<FirstPersonFreeView>().enabled = false;
+            eye.AddComponent<MoveCameraToHeadPosition>().FinalPos = new Vector3(0, 0.6f, 0);
+            eye.AddComponent<UnlockHeadMount>();
+            Player.Sound(eye);
+            Player.Sound(eye);
+            eye.AddComponent<ChangeSaturationWhenUnlockingHeadmount>().ColorCorrectionCurves = eye.AddComponent<ColorCorrectionCurves>();
+            eye.AddComponent<ChangeVignetteWhenUnlockingHeadmount>().VignetteAndChromaticAberration = eye.AddComponent<VignetteAndChromaticAberration>();
+        }));
+        player.Run(1.5f);
+        Assert.True(Player.Manager.HeadMountMessageHasBeenActivated);
+        var camera = GameObject.Find("Main Camera");
+        player.Run(3);
+        Assert.Equal(0.6f, camera.transform.localPosition.y, 2);
+        Assert.Null(camera.GetComponent<MoveCameraToHeadPosition>());
+        Assert.False(camera.GetComponent<FirstPersonFreeView>().enabled);
+
+        player.Run(5);
+        Assert.True(camera.GetComponent<FirstPersonFreeView>().enabled);
+        Assert.Null(camera.GetComponent<UnlockHeadMount>());
+        Assert.Empty(camera.GetComponents<AudioSource>());
+        Assert.Equal(6, player.Log.Count(l => l.StartsWith("Sound Main Camera")));
+        Assert.Null(camera.GetComponent<ColorCorrectionCurves>());
+        Assert.Null(camera.GetComponent<VignetteAndChromaticAberration>());
+    }
+
+    [Fact]
+    public void LookAround_TurnsTheViewTowardTheGaze_UpToItsLimit()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        var camera = GameObject.Find("Main Camera").transform;
+        player.Look(Screen.width, Screen.height / 2f);
+        player.Run(1);
+        Assert.InRange(Yaw(camera), 60, 70);
+        player.Run(3);
+        Assert.Equal(150, Yaw(camera), 0);
+        player.Look(Screen.width / 2f, Screen.height / 2f);
+        player.Run(1);
+        Assert.Equal(150, Yaw(camera), 0);
+    }
+
+    [Fact]
+    public void ShootingAnAsteroid_TakesGazeThenAKey_AndCountsTheKill()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        var asteroid = MainScene.SpawnAsteroid(new Vector3(0, 0, 10));
+        player.Gaze(asteroid);
+        player.Run(1.1f);
+        Assert.Equal(1, Player.Find<CanvasGroup>("Crosshair").alpha, 2);
+        player.Press(KeyCode.Space);
+        player.Run(0.1f);
+        Assert.True(asteroid == null);
+        Assert.Equal(1, Player.Manager.AsteroidsShotCounter);
+        Assert.True(Player.Manager.IsQuestChecked(QuestLogItem.BlowUpAsteroid));
+        Assert.True(player.Logged("BlowUpAsteroid was checked in the quest log."));
+        Assert.True(player.Logged("Sound Explosion2 from Sound from: Asteroid: 0"));
+        Assert.False(Player.Find<Text>("FirstExitButtonText").enabled);
+        Assert.True(Player.Find<Text>("SecondExitButtonText").enabled);
+        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        player.Run(7.1f);
+        Assert.Null(GameObject.Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void LaserCannon_DropsItsTargetHalfASecondAfterTheGaze_AndIgnoresFarAndLowAsteroids()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        var sight = Player.Find<LaserCannonCrosshair>("Main Camera");
+        var near = MainScene.SpawnAsteroid(new Vector3(0, 0, 10));
+        player.Gaze(near);
+        player.Run(0.5f);
+        Assert.True(sight.IsCrosshairActive());
+        Assert.True(sight.HasRechedTargetCenter());
+        player.Gaze(null);
+        player.Run(0.4f);
+        Assert.True(sight.IsCrosshairActive());
+        player.Run(0.2f);
+        Assert.False(sight.IsCrosshairActive());
+        player.Press(KeyCode.Space);
+        Assert.True(near != null);
+
+        foreach (var position in new[] { new Vector3(0, 0, 30), new Vector3(0, -10, 5) })
+        {
+            var asteroid = MainScene.SpawnAsteroid(position);
+            asteroid.name = "Asteroid: " + position.z;
+            player.Gaze(asteroid);
+            player.Run(0.5f);
+            Assert.False(sight.IsCrosshairActive());
+            player.Press(KeyCode.Space);
+            Assert.True(asteroid != null);
+        }
+    }
+
+    [Fact]
+    public void LookingIntoTheSun_ChecksItsQuest()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        Assert.False(Player.Manager.IsQuestChecked(QuestLogItem.LookIntoSun));
+        player.Gaze(GameObject.Find("Sun"));
+        player.Run(0.1f);
+        Assert.True(Player.Manager.IsQuestChecked(QuestLogItem.LookIntoSun));
+        Assert.False(Player.Manager.IsQuestChecked(QuestLogItem.LookAtHologramPlanet));
+        Assert.Null(Player.Find<UpdateQuestLogWhenActivated>("Sun"));
+    }
+
+    [Fact]
+    public void ExitButton_GazeAndReturn_StartHyperSpeed_ThenTheShipLeavesAndTheGameQuits()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        player.Press(KeyCode.Return);
+        player.Run(1.1f);
+        Assert.False(Player.Manager.ExitButtonIsPressed);
+
+        player.Gaze(GameObject.Find("exitButtonHolder"));
+        player.Run(1.1f);
+        Assert.Equal(1, Player.Find<Light>("ExitButtonLight").intensity, 2);
+        player.Press(KeyCode.Return);
+        player.Run(1.1f);
+        Assert.True(Player.Manager.ExitButtonIsPressed);
+        Assert.Null(GameObject.Find("Information"));
+        Assert.Null(Player.Find<AutoStartHyperSpeed>("Main Camera"));
+        Assert.False(Player.Find<FirstPersonFreeView>("Main Camera").enabled);
+        Assert.True(player.Logged("Sound GameManager"));
+
+        player.Run(5);
+        Assert.True(Player.Manager.StartHyperSpeed);
+        Assert.Null(GameObject.Find("Scenery"));
+        Assert.False(Player.Find<MeshRenderer>("Star: 0").enabled);
+        Assert.True(Player.Find<LineRenderer>("Star: 0").enabled);
+        player.Run(2.5f);
+        Assert.True(Player.Find<LineRenderer>("Star: 0").GetPosition(1).z < -299);
+        Assert.True(GameObject.Find("Ship").transform.position.z > 100);
+        Assert.True(player.Logged("Could not find the overview."));
+        Assert.True(player.Logged("Quitting!"));
+        Assert.True(EngineHost.HasQuit);
+    }
+
+    [Fact]
+    public void AutoStart_BeginsHyperSpeedAtTheSceneTimeSetOnTheController()
+    {
+        var player = new Player(MainScene.Build(autoStartAfter: 3));
+        player.Run(2.9f);
+        Assert.False(Player.Manager.ShouldAutoStartHyperSpeed());
+        Assert.True(Player.Find<FirstPersonFreeView>("Main Camera").enabled);
+        player.Run(0.2f);
+        Assert.False(Player.Find<FirstPersonFreeView>("Main Camera").enabled);
+        Assert.Null(GameObject.Find("Information"));
+        Assert.False(Player.Manager.StartHyperSpeed);
+        player.Run(5.1f);
+        Assert.True(Player.Manager.StartHyperSpeed);
+    }
+
+    [Fact]
+    public void EscInTheMainSceneQuits()
+    {
+        var player = new Player(MainScene.Build());
+        player.Run(0.1f);
+        player.Press(KeyCode.Escape);
+        Assert.True(EngineHost.HasQuit);
+    }
+
+    [Fact]
+    public void GazeFeedback_ReachesTheHologramsParts_AndFadesBackWhenTheGazeLeaves()
+    {
+        GameObject planet = null;
+        var player = new Player(() =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            Player.Add<MeshRenderer>("Panel").gameObject.AddComponent<PanelEmission>();
+            var hologram = new GameObject("HologramBase");
+            hologram.transform.position = new Vector3(0, 0, 5);
+            hologram.AddComponent<PanelFader>().ActiveColor = Color.white;
+            hologram.AddComponent<BroadcastHasGazeToChildren>();
+            Player.Sound(hologram);
+            hologram.AddComponent<PlaySoundOnGaze>();
+            planet = new GameObject("Planet");
+            planet.transform.parent = hologram.transform;
+            planet.AddComponent<MeshRenderer>().material.SetColor("_WireColor", Color.white);
+            planet.AddComponent<ChangeAlphaOnGaze>().MinAlpha = 0.5f;
+            planet.AddComponent<ChangeScaleOnGaze>().MinScale = 0.5f;
+            planet.AddComponent<SpinOnUserActivation>();
+            Player.Add<ChangeLightIntensityOnGaze>("Light", hologram).MinIntensity = 0.5f;
+            var glow = Player.Add<AlvChangeLightIntensityOnGaze>("Glow", hologram);
+            glow.MinIntensity = 0.5f;
+            glow.EmissiveRenderer = planet.GetComponent<Renderer>();
+            var radar = Player.Add<MeshRenderer>("Radar");
+            radar.material.color = Color.white;
+            radar.gameObject.AddComponent<ChangeColorWhenGazedAt>();
+        });
+        Func<float[]> state = () => new[]
+        {
+            planet.transform.localScale.x, planet.GetComponent<Renderer>().material.GetColor("_WireColor").a,
+            Player.Find<Light>("Light").intensity, Player.Find<Light>("Glow").intensity,
+            Player.Find<Renderer>("Panel").material.GetColor("_EmissionColor").r
+        };
+        player.Run(1.1f);
+        Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
+        player.Gaze(GameObject.Find("HologramBase"));
+        player.Run(1.1f);
+        Assert.Equal(new[] { 1f, 1, 1, 1, 1 }, state().Select(v => (float)Math.Round(v, 2)));
+        Assert.True(player.Logged("Sound HologramBase from HologramBase"));
+        player.Press(KeyCode.Return);
+        Assert.True(planet.GetComponent<Rigidbody>().angularVelocity.z > 0);
+
+        player.Gaze(GameObject.Find("Radar"));
+        player.Run(1.1f);
+        Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
+        Assert.True(player.Logged("Sound HologramBase from HologramBase, reversed"));
+        Assert.Equal(Color.red, Player.Find<Renderer>("Radar").material.color);
+        Assert.True(player.Logged("BroadcastMessage ExitButtonHasGaze has no receiver!"));
+    }
+
+    [Fact]
+    public void Overlay_F12TogglesTheFrameTime_ColouredByTheFrameRate()
+    {
+        var player = new Player(() => Player.Add<StatsVisualizer>("Stats"));
+        player.Run(3);
+        Assert.Empty(EngineHost.Drawn);
+        player.Press(KeyCode.F12);
+        Assert.Equal(string.Format("{0:0.0} ms ({1:0.} fps) in {2}", 16.7, 60, new Color(0, 1, 0, 1)), EngineHost.Drawn.Single());
+        for (var i = 0; i < 200; i++) EngineHost.Step(1 / 40f);
+        Assert.EndsWith(new Color(1, 1, 0, 1).ToString(), EngineHost.Drawn.Single());
+        for (var i = 0; i < 200; i++) EngineHost.Step(1 / 20f);
+        Assert.EndsWith(new Color(1, 0, 0, 1).ToString(), EngineHost.Drawn.Single());
+        player.Press(KeyCode.F12);
+        Assert.Empty(EngineHost.Drawn);
+    }
+
+    static void BrandedScene()
+    {
+        Player.Add<SetupBranding>("Branding");
+        Player.Add<TextMesh>("3Dtext").gameObject.AddComponent<MeshRenderer>();
+        foreach (var name in new[] { "Information", "FirstExitButtonText", "SecondExitButtonText", "PlanetInfoText" }) Player.Add<Text>(name);
+        foreach (var name in new[] { "Logo", "CrosshairText", "CrosshairFull" }) Player.Add<Image>(name);
+        foreach (var name in new[] { "MiniMapSaturnus", "SaturnusRing", "UserPosition", "exitButton" }) Player.Add<MeshRenderer>(name);
+        Player.Add<MeshRenderer>("holoProjector").materials = new[] { new Material(), new Material() };
+        Player.Add<Light>("HologramProjectorLight");
+        Player.Add<Light>("HologramPointLight");
+        Player.Add<PanelFader>("HologramBase");
+        Player.Add<ExitButtonAnimated>("exitButtonHolder");
+        var stars = Player.Add<StarEmitter>("StarField");
+        stars.AlternativeMaterial = new Material();
+        stars.Amount = 0;
+    }
+
+    [Fact]
+    public void Branding_FromTheAssetBundle_SetsLogoColoursAndFonts()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "branding" + Guid.NewGuid().ToString("N"));
+        var bundle = Path.Combine(folder, "AssetBundles");
+        Directory.CreateDirectory(bundle);
+        File.WriteAllText(Path.Combine(bundle, "brandingassetbundle"),
+            "logo = logo.png\ncolors = colors.json\nfont = font.ttf\nfontMaterial = font.mat\nfontProperties = size.json\n");
+        File.WriteAllText(Path.Combine(bundle, "colors.json"), "{\"MainColor\":{\"r\":1,\"g\":0.5,\"b\":0,\"a\":1},\"SecondColor\":{\"r\":0,\"g\":1,\"b\":0,\"a\":1}}");
+        File.WriteAllText(Path.Combine(bundle, "size.json"), "{\"FontSize\": 40}");
+        File.WriteAllText(Path.Combine(bundle, "font.ttf"), "");
+        File.WriteAllText(Path.Combine(bundle, "font.mat"), "");
+        var png = new byte[24];
+        png[19] = 64;
+        png[23] = 32;
+        File.WriteAllBytes(Path.Combine(bundle, "logo.png"), png);
+        // Without MONO_IOMAP, the script's Windows path names one file beside the folder: it gets a copy.
+        var scriptPath = folder + "\\AssetBundles\\brandingassetbundle";
+        if (!File.Exists(scriptPath)) File.Copy(Path.Combine(bundle, "brandingassetbundle"), scriptPath);
+        var previous = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(folder);
+        try
+        {
+            var player = new Player(BrandedScene);
+            player.Run(Player.Frame);
+            var main = new Color(1, 0.5f, 0, 1);
+            Assert.Equal(64, Player.Find<Image>("Logo").sprite.texture.width);
+            Assert.Equal(main, Player.Find<ExitButtonAnimated>("exitButtonHolder").ActiveColor);
+            Assert.Equal(main, Player.Find<Image>("CrosshairFull").color);
+            Assert.Equal(main, Player.Find<StarEmitter>("StarField").BrandingColor);
+            Assert.Equal(new Color(0, 1, 0, 1), Player.Find<Light>("HologramPointLight").color);
+            Assert.Equal(40, Player.Find<TextMesh>("3Dtext").fontSize);
+            Assert.NotNull(Player.Find<Text>("PlanetInfoText").font);
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(previous);
+            Directory.Delete(folder, true);
+            File.Delete(scriptPath);
+        }
+    }
+}

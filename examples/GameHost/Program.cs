@@ -96,7 +96,6 @@ static class Program
     /// What the screen shows, each printed when it changes; null where the scene has no such thing.
     static readonly Dictionary<string, Func<string>> Watches = new Dictionary<string, Func<string>>
     {
-        ["Screen"] = () => Screen.width + "x" + Screen.height + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()],
         ["Cursor"] = () => Cursor.visible ? "visible" : "hidden",
         ["Tracker error screen"] = () => OnOff(Scenes.ErrorCanvas.activeSelf),
         ["Pause message"] = () => OnOff(Scenes.PauseMessage.activeSelf),

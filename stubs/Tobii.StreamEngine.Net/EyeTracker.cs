@@ -29,7 +29,7 @@ namespace Tobii.StreamEngine.Net
                 Log(LogLevel.Warning, "License key refused: " + key.Length + " characters");
             }
 
-            return new EyeTracker(record, false);
+            return new EyeTracker(record);
         }
 
         private static void Log(LogLevel level, string text)
@@ -45,12 +45,10 @@ namespace Tobii.StreamEngine.Net
     public sealed class EyeTracker : IDisposable
     {
         private readonly DeviceRecord _record;
-        private readonly bool _configLicensed;
 
-        internal EyeTracker(DeviceRecord record, bool configLicensed)
+        internal EyeTracker(DeviceRecord record)
         {
             _record = record;
-            _configLicensed = configLicensed;
         }
 
         public DeviceInfo GetDeviceInfo()
@@ -71,13 +69,8 @@ namespace Tobii.StreamEngine.Net
 
         public void SetDisplayArea(DisplayArea displayArea)
         {
-            if (!_configLicensed)
-            {
-                throw new TobiiApiException(ApiResult.InsufficientLicense);
-            }
-
-            _record.DisplayArea = new[] { displayArea.TopLeft, displayArea.TopRight, displayArea.BottomLeft };
-            DeviceList.Update(_record);
+            // Every licence key was refused when the tracker was opened.
+            throw new TobiiApiException(ApiResult.InsufficientLicense);
         }
 
         public GeometryMounting GetGeometryMounting()

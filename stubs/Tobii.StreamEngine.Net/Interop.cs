@@ -59,12 +59,5 @@ namespace Tobii.StreamEngine.Net
         {
             return Load().FirstOrDefault(x => string.Equals(x.Url, url, StringComparison.OrdinalIgnoreCase));
         }
-
-        public static void Update(DeviceRecord record)
-        {
-            var records = Load();
-            records[records.FindIndex(x => string.Equals(x.Url, record.Url, StringComparison.OrdinalIgnoreCase))] = record;
-            File.WriteAllText(FileName, JsonConvert.SerializeObject(records, Formatting.Indented));
-        }
     }
 }

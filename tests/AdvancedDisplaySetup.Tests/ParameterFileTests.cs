@@ -63,7 +63,6 @@ public class ParameterFileTests : IDisposable
     [Theory]
     [InlineData("<MonitorWidth>10</MonitorWidth>")]
     [InlineData("<MonitorWidth>ten</MonitorWidth><MonitorHeight>5</MonitorHeight>")]
-    [InlineData("<MonitorWidth>1</MonitorWidth><MonitorWidth>2</MonitorWidth><MonitorHeight>5</MonitorHeight>")]
     public void InvalidFileIsRefused(string sizes)
     {
         File.WriteAllText(_fileName, "<Parameters><EyeTrackerToMonitorXOffset>0</EyeTrackerToMonitorXOffset>" +

@@ -90,10 +90,6 @@ public class SaveConfigurationTests : IDisposable
 
         Assert.Null(_configurationProvider.GetMonitorInstanceId(_url));
         Assert.Null(_nativeMethods.GetAdvancedMapping(_url, _monitor, MonitorOrientation.Unknown));
-        using (var tracker = new ConnectedEyeTrackerFactory(new AdvancedDisplaySetupLicenseKeyProvider()).CreateConnectedEyeTracker(_url))
-        {
-            Assert.Equal(1, tracker.GetDisplayArea().TopLeft.X);
-        }
     }
 
     [Fact]

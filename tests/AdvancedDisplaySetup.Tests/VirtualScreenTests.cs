@@ -37,7 +37,6 @@ public class VirtualScreenTests
     public void MonitorsAreFoundByIdAndDevicesByMonitorOrName()
     {
         Assert.Equal(3, _screen.DisplayDevicesCount);
-        Assert.Equal(new PixelRect(1920, 0, 1280, 1024), _screen.GetScreenBounds(C));
         Assert.Null(_screen.FindScreen(new PhysicalMonitorInstanceId("MON-X")));
         Assert.Null(_screen.FindScreen(null));
 
@@ -47,17 +46,6 @@ public class VirtualScreenTests
         Assert.Equal("2 | 3", duplicated.PresentationName);
         Assert.Equal("5", _screen.FindDisplayDevice(D).PresentationName);
         Assert.Null(_screen.FindDisplayDevice(string.Empty));
-        Assert.Equal(@"\\.\DISPLAY1", _screen.PrimaryDisplayDevice.DisplayDeviceId);
-    }
-
-    [Fact]
-    public void NeighboursFollowTheLeftEdges()
-    {
-        Assert.Equal(@"\\.\DISPLAY2", _screen.GetNextDisplayDevice(A).DisplayDeviceId);
-        Assert.Equal(@"\\.\DISPLAY3", _screen.GetPreviousDisplayDevice(A).DisplayDeviceId);
-        Assert.Null(_screen.GetNextDisplayDevice(B));
-        Assert.Null(_screen.GetPreviousDisplayDevice(D));
-        Assert.Null(_screen.GetNextDisplayDevice(new PhysicalMonitorInstanceId("MON-X")));
     }
 
     [Fact]

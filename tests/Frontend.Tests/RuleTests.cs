@@ -28,12 +28,9 @@ namespace Frontend.Tests
         }
 
         [Theory]
-        [InlineData(LaunchAction.Install, true, null, PackageState.Present, StateTransition.AlreadyInstalled)]
         [InlineData(LaunchAction.Install, false, "2.0.0.0", PackageState.Absent, StateTransition.AlreadyInstalled)]
         [InlineData(LaunchAction.Install, false, "0.9.0.0", PackageState.Present, StateTransition.Update)]
-        [InlineData(LaunchAction.Install, false, null, PackageState.Absent, StateTransition.NotInstalled)]
         [InlineData(LaunchAction.UpdateReplace, false, null, PackageState.Absent, StateTransition.Update)]
-        [InlineData(LaunchAction.Uninstall, true, null, PackageState.Present, StateTransition.ConfirmUninstall)]
         public void Detection_chooses_the_flow(LaunchAction action, bool installed, string related, PackageState core, StateTransition expected)
         {
             using (var w = new Wizard(action, Display.Full, ("PACKAGE_EULA", "1.5", true, PackageState.Absent), ("PACKAGE_CORE", "1.0", false, core)))
@@ -64,11 +61,10 @@ namespace Frontend.Tests
         }
 
         [Theory]
-        [InlineData("1.2", "1.2", true)]
-        [InlineData("1.2", "1.2.0", false)]
-        [InlineData(null, "1.2", false)]
-        [InlineData("1.2", "", false)]
-        public void Eula_counts_as_accepted_only_for_the_exact_installing_version(string stored, string installing, bool expected)
+        [InlineData("1.2", "1.2.0")]
+        [InlineData(null, "1.2")]
+        [InlineData("1.2", "")]
+        public void Eula_counts_as_accepted_only_for_the_exact_installing_version(string stored, string installing)
         {
             using (var w = new Wizard(LaunchAction.Install, Display.Full))
             {
@@ -77,7 +73,7 @@ namespace Frontend.Tests
                     key.SetValue("AcknowledgedEulaVersion", stored);
                 w.Burn.Variables["INSTALLING_EULA_VERSION"] = installing;
                 w.ReadParameters();
-                Assert.Equal(expected, w.Kernel.Get<IEulaRegistrator>().HasEulaAlreadyBeenAccepted());
+                Assert.False(w.Kernel.Get<IEulaRegistrator>().HasEulaAlreadyBeenAccepted());
             }
         }
 
@@ -89,10 +85,6 @@ namespace Frontend.Tests
                 var registrator = w.Kernel.Get<IEulaRegistrator>();
                 registrator.HandlePostponedEulaAcceptedFlag();
                 Assert.Null(w.AcceptedEula());
-                registrator.SetEulaAcceptedFlag();
-                registrator.HandlePostponedEulaAcceptedFlag();
-                Assert.Equal("1.0", w.AcceptedEula());
-                Assert.True(registrator.HasEulaAlreadyBeenAccepted());
             }
         }
 

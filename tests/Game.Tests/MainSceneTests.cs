@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// The main scene's jobs, on MainScene's scene.
+/// The main scene's jobs, on the scene that the example builds.
 public class MainSceneTests
 {
     static float Yaw(Transform t) => (float)(Math.Atan2(t.forward.x, t.forward.z) * 180 / Math.PI);
@@ -15,50 +15,43 @@ public class MainSceneTests
     [Fact]
     public void Hud_ShowsItsMessagesInOrder_SkippingAQuestAlreadyDone_ThenTheExitMessage()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(Player.Frame);
         var hud = Player.Find<TextMesh>("HUD");
         var texts = new List<string>();
         player.Gaze(GameObject.Find("Sun"));
-        player.Run(16, () => { if (hud.text != (texts.LastOrDefault() ?? "")) texts.Add(hud.text); });
-        var expected = new[] { "Hi, pilot!", "The autopilot is on.", "hit the space bar", "Look around", "Alert!", "Leaving the asteroid belt.", "exit button" };
+        player.Run(55, () => { if (hud.text != (texts.LastOrDefault() ?? "")) texts.Add(hud.text); });
+        var expected = new[] { "Hi, pilot!", "The autopilot is on.", "Look around", "hit the space", "Alert!", "Leaving the asteroid belt.", "exit button" };
         Assert.Equal(expected.Length, texts.Count);
         for (var i = 0; i < expected.Length; i++) Assert.Contains(expected[i], texts[i]);
         Assert.True(Player.Manager.HeadMountMessageHasBeenActivated);
 
-        var sounds = player.Log.Count(l => l.StartsWith("Sound HUD"));
+        var sounds = player.Log.Count(l => l.EndsWith("from HUD"));
         Player.Manager.ExitButtonIsPressed = true;
         player.Run(2.5f);
         Assert.Equal("Leaving the game.\nEntering hyperspace.", hud.text);
-        Assert.Equal(sounds, player.Log.Count(l => l.StartsWith("Sound HUD")));
+        Assert.Equal(sounds, player.Log.Count(l => l.EndsWith("from HUD")));
     }
 
     [Fact]
     public void HeadMount_MovesTheCameraToTheHead_UnlocksIt_AndHandsOverToFreeView()
     {
-        var player = new Player(MainScene.Build(camera: eye =>
-        {
-            eye.GetComponent<FirstPersonFreeView>().enabled = false;
-            eye.AddComponent<MoveCameraToHeadPosition>().FinalPos = new Vector3(0, 0.6f, 0);
-            eye.AddComponent<UnlockHeadMount>();
-            Player.Sound(eye);
-            Player.Sound(eye);
-            eye.AddComponent<ChangeSaturationWhenUnlockingHeadmount>().ColorCorrectionCurves = eye.AddComponent<ColorCorrectionCurves>();
-            eye.AddComponent<ChangeVignetteWhenUnlockingHeadmount>().VignetteAndChromaticAberration = eye.AddComponent<VignetteAndChromaticAberration>();
-        }));
-        player.Run(1.5f);
-        Assert.True(Player.Manager.HeadMountMessageHasBeenActivated);
+        var player = new Player(3);
+        player.Run(2.1f);
         var camera = GameObject.Find("Main Camera");
+        Assert.Equal(60, camera.GetComponent<Camera>().fieldOfView, 1);
+        Assert.True(camera.GetComponent<FirstPersonFreeView>().enabled);
         player.Run(3);
+        Assert.True(Player.Manager.HeadMountMessageHasBeenActivated);
+        player.Run(3.1f);
         Assert.Equal(0.6f, camera.transform.localPosition.y, 2);
         Assert.Null(camera.GetComponent<MoveCameraToHeadPosition>());
-        Assert.False(camera.GetComponent<FirstPersonFreeView>().enabled);
 
         player.Run(5);
         Assert.True(camera.GetComponent<FirstPersonFreeView>().enabled);
         Assert.Null(camera.GetComponent<UnlockHeadMount>());
         Assert.Empty(camera.GetComponents<AudioSource>());
-        Assert.Equal(6, player.Log.Count(l => l.StartsWith("Sound Main Camera")));
+        Assert.Equal(3, player.Log.Count(l => l.EndsWith("from Main Camera")));
         Assert.Null(camera.GetComponent<ColorCorrectionCurves>());
         Assert.Null(camera.GetComponent<VignetteAndChromaticAberration>());
     }
@@ -66,8 +59,8 @@ public class MainSceneTests
     [Fact]
     public void LookAround_TurnsTheViewTowardTheGaze_UpToItsLimit()
     {
-        var player = new Player(MainScene.Build());
-        player.Run(0.1f);
+        var player = new Player(3);
+        player.Run(13);
         var camera = GameObject.Find("Main Camera").transform;
         player.Look(Screen.width, Screen.height / 2f);
         player.Run(1);
@@ -82,9 +75,9 @@ public class MainSceneTests
     [Fact]
     public void ShootingAnAsteroid_TakesGazeThenAKey_AndCountsTheKill()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(0.1f);
-        var asteroid = MainScene.SpawnAsteroid(new Vector3(0, 0, 10));
+        var asteroid = GameObject.Find("Asteroid: 0");
         player.Gaze(asteroid);
         player.Run(1.1f);
         Assert.Equal(1, Player.Find<CanvasGroup>("Crosshair").alpha, 2);
@@ -105,10 +98,10 @@ public class MainSceneTests
     [Fact]
     public void LaserCannon_DropsItsTargetHalfASecondAfterTheGaze_AndIgnoresFarAndLowAsteroids()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(0.1f);
         var sight = Player.Find<LaserCannonCrosshair>("Main Camera");
-        var near = MainScene.SpawnAsteroid(new Vector3(0, 0, 10));
+        var near = GameObject.Find("Asteroid: 0");
         player.Gaze(near);
         player.Run(0.5f);
         Assert.True(sight.IsCrosshairActive());
@@ -123,7 +116,7 @@ public class MainSceneTests
 
         foreach (var position in new[] { new Vector3(0, 0, 30), new Vector3(0, -10, 5) })
         {
-            var asteroid = MainScene.SpawnAsteroid(position);
+            var asteroid = UnityEngine.Object.Instantiate(near, position, Quaternion.identity);
             asteroid.name = "Asteroid: " + position.z;
             player.Gaze(asteroid);
             player.Run(0.5f);
@@ -136,7 +129,7 @@ public class MainSceneTests
     [Fact]
     public void LookingIntoTheSun_ChecksItsQuest()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(0.1f);
         Assert.False(Player.Manager.IsQuestChecked(QuestLogItem.LookIntoSun));
         player.Gaze(GameObject.Find("Sun"));
@@ -149,7 +142,7 @@ public class MainSceneTests
     [Fact]
     public void ExitButton_GazeAndReturn_StartHyperSpeed_ThenTheShipLeavesAndTheGameQuits()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(0.1f);
         player.Press(KeyCode.Return);
         player.Run(1.1f);
@@ -164,11 +157,11 @@ public class MainSceneTests
         Assert.Null(GameObject.Find("Information"));
         Assert.Null(Player.Find<AutoStartHyperSpeed>("Main Camera"));
         Assert.False(Player.Find<FirstPersonFreeView>("Main Camera").enabled);
-        Assert.True(player.Logged("Sound GameManager"));
+        Assert.True(player.Logged("Sound HyperSpeed from GameManager"));
 
         player.Run(5);
         Assert.True(Player.Manager.StartHyperSpeed);
-        Assert.Null(GameObject.Find("Scenery"));
+        Assert.Null(GameObject.Find("MiniSpaceShip"));
         Assert.False(Player.Find<MeshRenderer>("Star: 0").enabled);
         Assert.True(Player.Find<LineRenderer>("Star: 0").enabled);
         player.Run(2.5f);
@@ -182,7 +175,8 @@ public class MainSceneTests
     [Fact]
     public void AutoStart_BeginsHyperSpeedAtTheSceneTimeSetOnTheController()
     {
-        var player = new Player(MainScene.Build(autoStartAfter: 3));
+        var player = new Player(3);
+        EngineHost.SceneLoaded += i => Player.Find<MainSceneManagerController>("GameManager").AutoStartHyperSpeedAfter = 3;
         player.Run(2.9f);
         Assert.False(Player.Manager.ShouldAutoStartHyperSpeed());
         Assert.True(Player.Find<FirstPersonFreeView>("Main Camera").enabled);
@@ -197,7 +191,7 @@ public class MainSceneTests
     [Fact]
     public void EscInTheMainSceneQuits()
     {
-        var player = new Player(MainScene.Build());
+        var player = new Player(3);
         player.Run(0.1f);
         player.Press(KeyCode.Escape);
         Assert.True(EngineHost.HasQuit);
@@ -206,50 +200,30 @@ public class MainSceneTests
     [Fact]
     public void GazeFeedback_ReachesTheHologramsParts_AndFadesBackWhenTheGazeLeaves()
     {
-        GameObject planet = null;
-        var player = new Player(() =>
-        {
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            Player.Add<MeshRenderer>("Panel").gameObject.AddComponent<PanelEmission>();
-            var hologram = new GameObject("HologramBase");
-            hologram.transform.position = new Vector3(0, 0, 5);
-            hologram.AddComponent<PanelFader>().ActiveColor = Color.white;
-            hologram.AddComponent<BroadcastHasGazeToChildren>();
-            Player.Sound(hologram);
-            hologram.AddComponent<PlaySoundOnGaze>();
-            planet = new GameObject("Planet");
-            planet.transform.parent = hologram.transform;
-            planet.AddComponent<MeshRenderer>().material.SetColor("_WireColor", Color.white);
-            planet.AddComponent<ChangeAlphaOnGaze>().MinAlpha = 0.5f;
-            planet.AddComponent<ChangeScaleOnGaze>().MinScale = 0.5f;
-            planet.AddComponent<SpinOnUserActivation>();
-            Player.Add<ChangeLightIntensityOnGaze>("Light", hologram).MinIntensity = 0.5f;
-            var glow = Player.Add<AlvChangeLightIntensityOnGaze>("Glow", hologram);
-            glow.MinIntensity = 0.5f;
-            glow.EmissiveRenderer = planet.GetComponent<Renderer>();
-            var radar = Player.Add<MeshRenderer>("Radar");
-            radar.material.color = Color.white;
-            radar.gameObject.AddComponent<ChangeColorWhenGazedAt>();
-        });
+        var player = new Player(3);
+        player.Run(Player.Frame);
+        Player.Find<PanelFader>("HologramBase").ActiveColor = Color.white;
+        var planet = GameObject.Find("MiniMapSaturnus");
         Func<float[]> state = () => new[]
         {
             planet.transform.localScale.x, planet.GetComponent<Renderer>().material.GetColor("_WireColor").a,
-            Player.Find<Light>("Light").intensity, Player.Find<Light>("Glow").intensity,
-            Player.Find<Renderer>("Panel").material.GetColor("_EmissionColor").r
+            Player.Find<Light>("HologramPointLight").intensity, Player.Find<Light>("HologramProjectorLight").intensity,
+            Player.Find<PanelEmission>("Panel").GetComponent<Renderer>().materials[2].GetColor("_EmissionColor").r
         };
         player.Run(1.1f);
-        Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
+        Assert.Equal(new[] { 0.8f, 0.3f, 0.2f, 0.2f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
         player.Gaze(GameObject.Find("HologramBase"));
         player.Run(1.1f);
         Assert.Equal(new[] { 1f, 1, 1, 1, 1 }, state().Select(v => (float)Math.Round(v, 2)));
-        Assert.True(player.Logged("Sound HologramBase from HologramBase"));
+        Assert.True(player.Logged("Sound HologramHum from HologramBase"));
+        Assert.True(Player.Manager.IsQuestChecked(QuestLogItem.LookAtHologramPlanet));
         player.Press(KeyCode.Return);
         Assert.True(planet.GetComponent<Rigidbody>().angularVelocity.z > 0);
 
         player.Gaze(GameObject.Find("Radar"));
         player.Run(1.1f);
-        Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
-        Assert.True(player.Logged("Sound HologramBase from HologramBase, reversed"));
+        Assert.Equal(new[] { 0.8f, 0.3f, 0.2f, 0.2f, 0 }, state().Select(v => (float)Math.Round(v, 2)));
+        Assert.True(player.Logged("Sound HologramHum from HologramBase, reversed"));
         Assert.Equal(Color.red, Player.Find<Renderer>("Radar").material.color);
         Assert.True(player.Logged("BroadcastMessage ExitButtonHasGaze has no receiver!"));
     }
@@ -257,7 +231,7 @@ public class MainSceneTests
     [Fact]
     public void Overlay_F12TogglesTheFrameTime_ColouredByTheFrameRate()
     {
-        var player = new Player(() => Player.Add<StatsVisualizer>("Stats"));
+        var player = new Player(3);
         player.Run(3);
         Assert.Empty(EngineHost.Drawn);
         player.Press(KeyCode.F12);
@@ -268,23 +242,6 @@ public class MainSceneTests
         Assert.EndsWith(new Color(1, 0, 0, 1).ToString(), EngineHost.Drawn.Single());
         player.Press(KeyCode.F12);
         Assert.Empty(EngineHost.Drawn);
-    }
-
-    static void BrandedScene()
-    {
-        Player.Add<SetupBranding>("Branding");
-        Player.Add<TextMesh>("3Dtext").gameObject.AddComponent<MeshRenderer>();
-        foreach (var name in new[] { "Information", "FirstExitButtonText", "SecondExitButtonText", "PlanetInfoText" }) Player.Add<Text>(name);
-        foreach (var name in new[] { "Logo", "CrosshairText", "CrosshairFull" }) Player.Add<Image>(name);
-        foreach (var name in new[] { "MiniMapSaturnus", "SaturnusRing", "UserPosition", "exitButton" }) Player.Add<MeshRenderer>(name);
-        Player.Add<MeshRenderer>("holoProjector").materials = new[] { new Material(), new Material() };
-        Player.Add<Light>("HologramProjectorLight");
-        Player.Add<Light>("HologramPointLight");
-        Player.Add<PanelFader>("HologramBase");
-        Player.Add<ExitButtonAnimated>("exitButtonHolder");
-        var stars = Player.Add<StarEmitter>("StarField");
-        stars.AlternativeMaterial = new Material();
-        stars.Amount = 0;
     }
 
     [Fact]
@@ -310,10 +267,10 @@ public class MainSceneTests
         Directory.SetCurrentDirectory(folder);
         try
         {
-            var player = new Player(BrandedScene);
+            var player = new Player(3);
             player.Run(Player.Frame);
             var main = new Color(1, 0.5f, 0, 1);
-            Assert.Equal(64, Player.Find<Image>("Logo").sprite.texture.width);
+            Assert.Equal("logo", Player.Find<Image>("Logo").sprite.name);
             Assert.Equal(main, Player.Find<ExitButtonAnimated>("exitButtonHolder").ActiveColor);
             Assert.Equal(main, Player.Find<Image>("CrosshairFull").color);
             Assert.Equal(main, Player.Find<StarEmitter>("StarField").BrandingColor);

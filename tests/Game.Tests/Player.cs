@@ -6,23 +6,22 @@ using UnityEngine.SceneManagement;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-/// Plays the host for one test: a new engine and tracker, the scenes the test builds, frames of 1/60 s.
+/// Plays the host for one test: a new engine and tracker, the game's scenes as the example builds them (Scenes.cs), frames of 1/60 s.
 public class Player
 {
     public const float Frame = 1 / 60f;
     public readonly List<string> Log = new List<string>();
     GameObject _followed;
 
-    public Player(params Action[] scenes)
+    public Player(int scene)
     {
         EngineHost.Reset();
         EyeXHost.Reset();
         typeof(MouseVisibility).GetField("_visibilityCounter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         EngineHost.Output = Log.Add;
-        for (var i = 0; i < scenes.Length; i++) EngineHost.RegisterScene(i, scenes[i]);
-        EngineHost.AddResource("Sound/Meteroites/Explosion2", Clip("Explosion2"));
+        Scenes.Register();
         Device.EyeTrackingDeviceStatus = EyeXDeviceStatus.DeviceOn;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(scene);
     }
 
     public EyeXHost Device => EyeXHost.GetInstance();
@@ -60,30 +59,6 @@ public class Player
     {
         _followed = Device.GazedObject = null;
         Device.GazePoint = new Vector2(x, y);
-    }
-
-    public static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
-
-    public static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        var g = new GameObject(name);
-        if (parent != null) g.transform.parent = parent.transform;
-        return g.AddComponent<T>();
-    }
-
-    public static AudioSource Sound(GameObject g)
-    {
-        var source = g.AddComponent<AudioSource>();
-        source.clip = Clip(g.name);
-        return source;
-    }
-
-    public static GameObject Prefab(string name, Action<GameObject> setup)
-    {
-        var g = new GameObject(name);
-        setup(g);
-        EngineHost.MakePrefab(g);
-        return g;
     }
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

@@ -11,7 +11,5 @@ namespace Frontend.IO
         }
 
         public string FullPath { get; }
-
-        public override string ToString() => FullPath;
     }
 }

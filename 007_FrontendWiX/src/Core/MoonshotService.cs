@@ -10,7 +10,7 @@ namespace Frontend.WiX.Core
 	public class MoonshotService
 	{
 		/// <summary>The Moonshot eye tracker's USB hardware ID. Not in the repo: set it to the device's.</summary>
-		public const string MoonshotHardwareId = "VID_2104&PID_0401";
+		public const string MoonshotHardwareId = "VID_0000&PID_0000";
 
 		public CustomActionResult EnsureMoonshotDevice(IWixContext context)
 		{

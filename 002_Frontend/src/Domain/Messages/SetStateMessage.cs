@@ -8,7 +8,7 @@ namespace Frontend.Domain.Messages
         public SetStateMessage(string stateId, params object[] args)
         {
             StateId = stateId;
-            Args = args ?? new object[0];
+            Args = args;
         }
 
         public string StateId { get; }

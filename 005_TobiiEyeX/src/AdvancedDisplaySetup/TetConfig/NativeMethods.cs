@@ -23,11 +23,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.TetConfig
         private const int GetDeviceInterfaceName = 0x1;
         private const int CurrentSettings = -1;
 
-        private readonly IConfigurationProvider _configurationProvider;
-
         public NativeMethods(IConfigurationProvider configurationProvider)
         {
-            _configurationProvider = configurationProvider;
         }
 
         public AdvancedMonitorMapping GetAdvancedMapping(Uri eyeTrackerUrl, PhysicalMonitorInstanceId monitorInstanceId, MonitorOrientation orientation)

@@ -18,11 +18,6 @@ namespace Tobii.EyeX.Common.Extensions
             LogExtensions.LogWarning(source, message);
         }
 
-        public static void LogError(this Type source, string message)
-        {
-            LogExtensions.LogError(source, message);
-        }
-
         public static void LogError(this Type source, string message, Exception exception)
         {
             LogExtensions.LogError(source, message, exception);

@@ -252,7 +252,13 @@ public class HUD : MonoBehaviour
 
 	private void HandleShowExitMessage()
 	{
+		if (_newText == _exitMessage)
+		{
+			return;
+		}
+
 		_newText = _exitMessage;
+		_oldHudState = HudState.ShowExitMessage;
 		_currentHudState = HudState.Updating;
 	}
 

@@ -68,6 +68,7 @@ public class LaserCannon : MonoBehaviour {
 		//Activate beam if crosshair has reached target
 		if(!_instantiatedLaserBeam.enabled && (_laserCannonCrosshair.HasRechedTargetCenter()))
 		{
+			_instantiatedLaserBeamGameObject.SetActive(true);
 			_instantiatedLaserBeam.enabled = true;
 		}
 

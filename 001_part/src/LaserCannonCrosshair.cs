@@ -303,7 +303,7 @@ public class LaserCannonCrosshair : MonoBehaviour
         if (_crosshairBaseVisibilityStatus == VisibilityStatus.FadeOut)
         {
             // We want to smoothly change back and forth if we switch.
-            _crosshairBaseProgress = 1.0f - _crosshairBaseProgress;
+            _crosshairBaseProgress = 0.0f;
         }
 
         _crosshairBaseVisibilityStatus = VisibilityStatus.FadeIn;
@@ -316,7 +316,7 @@ public class LaserCannonCrosshair : MonoBehaviour
         if (_crosshairBaseVisibilityStatus == VisibilityStatus.FadeIn)
         {
             // We want to smoothly change back and forth if we switch.
-            _crosshairBaseProgress = 1.0f - _crosshairBaseProgress;
+            _crosshairBaseProgress = 0.0f;
         }
 
         // Starts the FadeOutDelayBase wait that Update checks.

@@ -104,7 +104,7 @@ public class SpaceshipHyperSpeedActivator : MonoBehaviour
 
     /// <summary>
     /// Starts the overview without the shell and yields once per frame until the process exits, so
-    /// MainLoop quits only afterwards. A failure to start is logged.
+    /// MainLoop quits only afterwards. A failure to start is logged and ends the wait.
     /// </summary>
     IEnumerator HandleIntro ()
     {
@@ -129,6 +129,8 @@ public class SpaceshipHyperSpeedActivator : MonoBehaviour
         catch (Exception e)
         {
             UnityEngine.Debug.Log(e.Message);
+            overviewProcess.Dispose();
+            yield break;
         }
 
 
@@ -136,6 +138,8 @@ public class SpaceshipHyperSpeedActivator : MonoBehaviour
         {
             yield return null;
         }
+
+        overviewProcess.Dispose();
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public class UnlockHeadMount : MonoBehaviour
 
     private IEnumerator AnimateCamera(AnimationCurve animationCurve, float duration)
     {
-        var yStartRotation = transform.rotation.x;
+        var yStartRotation = transform.rotation.eulerAngles.y;
         var elapsedTime = 0.0f;
         while (elapsedTime < duration)
         {
@@ -63,7 +63,7 @@ public class UnlockHeadMount : MonoBehaviour
             var percentComplete = elapsedTime / duration;
             var curveValue = animationCurve.Evaluate(percentComplete);
             var newYRotation = yStartRotation + curveValue * Magnitude;
-            transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.x, newYRotation, transform.rotation.z));
+            transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.eulerAngles.x, newYRotation, transform.rotation.eulerAngles.z));
             yield return new WaitForEndOfFrame();
         }
     }

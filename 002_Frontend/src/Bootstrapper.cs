@@ -19,6 +19,7 @@ namespace Frontend
         private readonly IRegistrar _registrar;
         private readonly IKernel _kernel;
         private System.Threading.Mutex _mutex;
+        private bool _mutexOwned;
         private SingleInstanceGuard _singleInstanceGuard;
 
         public Bootstrapper(IRegistrar registrar)
@@ -94,7 +95,7 @@ namespace Frontend
             // String.Format is culture-dependent by default, must specify CultureInfo.InvariantCulture
             var mutexName = String.Format(System.Globalization.CultureInfo.InvariantCulture, @"Global\{{{0}}}", guid);
 
-            _mutex = new System.Threading.Mutex(true, mutexName);
+            _mutex = new System.Threading.Mutex(true, mutexName, out _mutexOwned);
 
             // grant everyone full control, so that the installer can own and release the mutex.
             var allowEveryoneRule = new System.Security.AccessControl.MutexAccessRule(
@@ -113,7 +114,7 @@ namespace Frontend
             {
                 _kernel.Dispose();
             }
-            Execute.OnUIThreadAsync(() => _mutex.ReleaseMutex());
+            Execute.OnUIThreadAsync(() => { if (_mutexOwned) _mutex.ReleaseMutex(); });
             Execute.OnUIThreadAsync(() => _singleInstanceGuard.Dispose());
             base.OnExit(sender, e);
         }

@@ -63,9 +63,9 @@ namespace Frontend
             }
 
             _stopListeningForInterprocessSignals = true;
-            _eventWaitHandle.Set();
             if (_listenForInterprocessSignalsThread != null)
             {
+                _eventWaitHandle.Set();
                 _listenForInterprocessSignalsThread.Join();
             }
 

@@ -116,7 +116,8 @@ static class Program
         ["Image effects"] = () => Find<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>("Main Camera") == null ? "removed" : "on",
         ["Crosshair"] = () => Find<CanvasGroup>("Crosshair").alpha > 0.5f ? "shown" : "hidden",
         ["Crosshair text"] = () => Find<CanvasGroup>("CrosshairText").alpha > 0.5f ? "shown" : "hidden",
-        ["Laser beam"] = () => OnOff(((LineRenderer)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeam")).enabled),
+        ["Laser beam"] = () => OnOff(((GameObject)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeamGameObject")).activeSelf
+            && ((LineRenderer)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeam")).enabled),
         ["Asteroids shot"] = () => UnityEngine.Object.FindObjectOfType<MainSceneManager>().AsteroidsShotCounter.ToString(),
         ["Explosion"] = () => GameObject.Find("Explosion(Clone)") != null ? "burning" : Shown.ContainsKey("Explosion") ? "gone" : null,
         ["Exit button"] = () => Find<Light>("ExitButtonLight").intensity > 0.5f ? "lit" : "dark",

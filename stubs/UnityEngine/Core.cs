@@ -265,7 +265,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal Coroutine waiter;
-        internal bool done, waitsChild, endOfFrame;
+        internal bool done, failed, waitsChild, endOfFrame;
         internal float until;
         internal int frame, tick;
     }

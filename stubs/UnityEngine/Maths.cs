@@ -57,7 +57,19 @@ namespace UnityEngine
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-        public Vector3 eulerAngles { set { this = Euler(value); } }
+        /// The angles that Euler turns back into this rotation, each from 0 to 360.
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                var pitch = Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * x - y * z))));
+                var yaw = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+                var roll = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+                return new Vector3(Degrees(pitch), Degrees(yaw), Degrees(roll));
+            }
+            set { this = Euler(value); }
+        }
+        static float Degrees(double radians) => ((float)(radians * 180 / Math.PI) + 360) % 360;
 
         // Unity's order: z first, then x, then y.
         public static Quaternion Euler(float x, float y, float z) => Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);

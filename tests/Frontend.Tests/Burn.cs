@@ -29,7 +29,7 @@ namespace Frontend.Tests
         public readonly List<LaunchAction> Planned = new List<LaunchAction>();
         public readonly Dictionary<string, PackageState> Packages = new Dictionary<string, PackageState>();
         public readonly ManualResetEventSlim ApplyGate = new ManualResetEventSlim();
-        public bool Installed;
+        public bool Installed, DetectNeverCompletes;
         public Version RelatedBundle;
         public int ApplyStatus;
         public IBootstrapperApplication Application;
@@ -41,7 +41,8 @@ namespace Frontend.Tests
                 Application.OnDetectRelatedBundle("{B}", RelationType.Upgrade, "", true, Engine.VersionToLong(RelatedBundle), RelatedOperation.MajorUpgrade);
             foreach (var package in Packages)
                 Application.OnDetectPackageComplete(package.Key, 0, package.Value);
-            Application.OnDetectComplete(0);
+            if (!DetectNeverCompletes)
+                Application.OnDetectComplete(0);
         }
 
         public void Plan(LaunchAction action)

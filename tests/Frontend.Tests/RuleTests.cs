@@ -47,6 +47,21 @@ namespace Frontend.Tests
         }
 
         [Fact]
+        public void Detection_that_times_out_still_goes_on_to_the_install_flow()
+        {
+            using (var w = new Wizard(LaunchAction.Install, Display.Full, ("PACKAGE_CORE", "1.0", false, PackageState.Absent)))
+            {
+                w.Burn.DetectNeverCompletes = true;
+                var transitions = new Transitions();
+                w.Kernel.Get<IEventAggregator>().Subscribe(transitions);
+                w.Kernel.Get<IBurnOrchestrator>().Run();
+                Assert.True(SpinWait.SpinUntil(() => transitions.Last != null, 20000));
+                Assert.Equal(StateTransition.NotInstalled, transitions.Last);
+                GC.KeepAlive(transitions);
+            }
+        }
+
+        [Fact]
         public void License_is_skipped_when_the_installing_eula_was_accepted_before()
         {
             using (var w = new Wizard(LaunchAction.Install, Display.Full, ("PACKAGE_CORE", "1.0", false, PackageState.Absent)))

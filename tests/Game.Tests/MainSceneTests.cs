@@ -11,6 +11,7 @@ using Xunit;
 public class MainSceneTests
 {
     static float Yaw(Transform t) => (float)(Math.Atan2(t.forward.x, t.forward.z) * 180 / Math.PI);
+    static float Pitch(Transform t) => (float)(Math.Asin(-t.forward.y) * 180 / Math.PI);
 
     [Fact]
     public void Hud_ShowsItsMessagesInOrder_SkippingAQuestAlreadyDone_ThenTheExitMessage()
@@ -37,6 +38,7 @@ public class MainSceneTests
     public void HeadMount_MovesTheCameraToTheHead_UnlocksIt_AndHandsOverToFreeView()
     {
         var player = new Player(3);
+        EngineHost.SceneLoaded += i => Player.Find<MoveCameraToHeadPosition>("Main Camera").FinalRotation = new Vector3(10, 20, 0);
         player.Run(2.1f);
         var camera = GameObject.Find("Main Camera");
         Assert.Equal(60, camera.GetComponent<Camera>().fieldOfView, 1);
@@ -52,6 +54,9 @@ public class MainSceneTests
         Assert.Null(camera.GetComponent<UnlockHeadMount>());
         Assert.Empty(camera.GetComponents<AudioSource>());
         Assert.Equal(3, player.Log.Count(l => l.EndsWith("from Main Camera")));
+        // The unlock turns the head 0.1 degrees four times from where the mount left it, keeping its pitch.
+        Assert.Equal(10, Pitch(camera.transform), 1);
+        Assert.Equal(20.4, Yaw(camera.transform), 1);
         Assert.Null(camera.GetComponent<ColorCorrectionCurves>());
         Assert.Null(camera.GetComponent<VignetteAndChromaticAberration>());
     }
@@ -81,6 +86,7 @@ public class MainSceneTests
         player.Gaze(asteroid);
         player.Run(1.1f);
         Assert.Equal(1, Player.Find<CanvasGroup>("Crosshair").alpha, 2);
+        Assert.True(Player.Find<LineRenderer>("LaserBeam(Clone)").enabled);
         player.Press(KeyCode.Space);
         player.Run(0.1f);
         Assert.True(asteroid == null);
@@ -170,6 +176,36 @@ public class MainSceneTests
         Assert.True(player.Logged("Could not find the overview."));
         Assert.True(player.Logged("Quitting!"));
         Assert.True(EngineHost.HasQuit);
+    }
+
+    [Fact]
+    public void HyperSpeed_WithAnOverviewThatCannotStart_LogsTheFailureAndQuits()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "programs" + Guid.NewGuid().ToString("N"));
+        var overview = Path.Combine(folder, "Tobii", "Tobii EyeX Overview", "EyeXOverview.exe");
+        Directory.CreateDirectory(Path.GetDirectoryName(overview));
+        File.WriteAllText(overview, "");
+        // Without MONO_IOMAP, the script's Windows path names one file beside the folder: it gets a copy.
+        var scriptPath = folder + "\\Tobii\\Tobii EyeX Overview\\EyeXOverview.exe";
+        if (!File.Exists(scriptPath)) File.Copy(overview, scriptPath);
+        var previous = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+        Environment.SetEnvironmentVariable("ProgramFiles(x86)", folder);
+        try
+        {
+            var player = new Player(3);
+            player.Run(0.1f);
+            Player.Manager.ExitButtonIsPressed = true;
+            player.Run(12);
+            Assert.True(player.Logged("Starting overview.."));
+            Assert.True(player.Logged("Quitting!"));
+            Assert.True(EngineHost.HasQuit);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ProgramFiles(x86)", previous);
+            Directory.Delete(folder, true);
+            File.Delete(scriptPath);
+        }
     }
 
     [Fact]

@@ -100,7 +100,7 @@ namespace Frontend.Services
                     _logger.Write(LogLevel.Information, "Launch attempt number {0}", attempt + 1);
                     try
                     {
-                        while (!success)
+                        if (!success)
                         {
                             EventWaitHandle eventHandle;
                             if (EventWaitHandle.TryOpenExisting(OpenTrayPanelGuid.ToString(), out eventHandle))

@@ -118,6 +118,7 @@ namespace Frontend.Services
             this._context.DetectBegin -= this.ContextOnDetectBegin;
             this._context.DetectComplete -= this.ContextOnDetectComplete;
             this._context.DetectRelatedBundle -= this.ContextRelatedBundle;
+            this.Handle.Dispose();
         }
 
         private void ContextOnDetectBegin(object sender, DetectBeginEventArgs e)

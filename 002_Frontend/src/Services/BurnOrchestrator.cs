@@ -166,7 +166,7 @@ namespace Frontend.Services
                             _logger.Information("BURNORC: the installing EULA is older then the installed one. No downgrade possible, do nothing.");
                             CurrentInstallerGuideAction = InstallerGuideActions.DoNothing;
                         }
-                        else if (detectionResult.Manifest.Packages.Any(t => !t.Permanent && t.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present))
+                        else if (detectionResult.Manifest?.Packages.Any(t => !t.Permanent && t.State == Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PackageState.Present) == true)
                         {
                             _logger.Information("BURNORC: there are already installed packages, so this will be an update");
                             CurrentInstallerGuideAction = InstallerGuideActions.Update;

@@ -64,7 +64,7 @@ namespace Frontend.ViewModels
                 new FlowTransitionData(StateTransition.Quit, "QUIT") } },
 
             new FlowState(){ Id = "INSTALL SUCCESS RESTARTING", ViewType = typeof(SuccessPageViewModel), Transitions = new FlowTransitionData[] {
-                new FlowTransitionData(StateTransition.Next, "CONFIG FLOW CONNECTING"),
+                new FlowTransitionData(StateTransition.Next, "AFTER_INSTALL"),
                 new FlowTransitionData(StateTransition.Quit, "QUIT") } },
 
             new FlowState(){ Id = "INSTALL SUCCESS SHOULD RESTART", ViewType = typeof(SuccessPageViewModel), Transitions = new FlowTransitionData[] {

@@ -60,6 +60,24 @@ public class ParameterFileTests : IDisposable
         Assert.Equal(_fileName, viewModel.DefaultFilePath);
     }
 
+    [Fact]
+    public void StoreWritesTheNewValuesWhenSavedAgainOrAfterLoading()
+    {
+        var store = new AdvancedMappingParametersStore();
+        var narrow = AdvancedMappingParameters.Empty;
+        narrow.MonitorWidth = Length.FromCentimeters(50);
+        var wide = AdvancedMappingParameters.Empty;
+        wide.MonitorWidth = Length.FromCentimeters(60);
+
+        store.Save(narrow, _fileName);
+        store.Save(wide, _fileName);
+        Assert.Equal(wide, new AdvancedMappingParametersStore().Load(AdvancedMappingParameters.Empty, _fileName));
+
+        store.Load(AdvancedMappingParameters.Empty, _fileName);
+        store.Save(narrow, _fileName);
+        Assert.Equal(narrow, new AdvancedMappingParametersStore().Load(AdvancedMappingParameters.Empty, _fileName));
+    }
+
     [Theory]
     [InlineData("<MonitorWidth>10</MonitorWidth>")]
     [InlineData("<MonitorWidth>ten</MonitorWidth><MonitorHeight>5</MonitorHeight>")]

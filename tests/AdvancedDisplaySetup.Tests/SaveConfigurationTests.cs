@@ -52,7 +52,9 @@ public class SaveConfigurationTests : IDisposable
         parameters.EyeTrackerXAxisRotation = Angle.FromDegrees(20);
         parameters.SelectedLengthUnit = LengthUnit.Inches;
 
-        Assert.True(Save(Data(false), new AdvancedMonitorMapping(_url, _monitor, _displayArea, parameters, MonitorOrientation.Landscape)));
+        var mapping = new AdvancedMonitorMapping(_url, _monitor, _displayArea, parameters, MonitorOrientation.Landscape);
+
+        Assert.True(Save(Data(false), mapping));
 
         Assert.Equal(_monitor, _configurationProvider.GetMonitorInstanceId(_url));
         Assert.Equal(_url.OriginalString, Registry.CurrentUser.OpenSubKey(@"Software\Tobii.EyeX.Config").GetValue("DefaultEyeTrackerUrl"));
@@ -60,6 +62,7 @@ public class SaveConfigurationTests : IDisposable
         page.Run();
         Assert.True(page.IsEyeTrackerMappedToMonitor);
         Assert.Equal(_displayArea, page.Mapping.DisplayArea);
+        Assert.Equal(mapping, page.Mapping);
         Assert.Equal(parameters, page.AdvancedMappingToolViewModel.Parameters);
         Assert.Equal(LengthUnit.Inches, page.AdvancedMappingToolViewModel.Parameters.SelectedLengthUnit);
     }
@@ -90,6 +93,17 @@ public class SaveConfigurationTests : IDisposable
 
         Assert.Null(_configurationProvider.GetMonitorInstanceId(_url));
         Assert.Null(_nativeMethods.GetAdvancedMapping(_url, _monitor, MonitorOrientation.Unknown));
+    }
+
+    [Fact]
+    public void UnexpectedErrorWhileOpeningTheTrackerIsReportedAsFailure()
+    {
+        var mapping = new AdvancedMonitorMapping(_url, _monitor, _displayArea, AdvancedMappingParameters.Empty, MonitorOrientation.Landscape);
+        File.Delete(Path.Combine(_folder, "devices.json"));
+
+        Assert.False(Save(Data(true), mapping));
+
+        Assert.Null(_configurationProvider.GetMonitorInstanceId(_url));
     }
 
     [Fact]

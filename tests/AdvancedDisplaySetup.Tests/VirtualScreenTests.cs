@@ -39,6 +39,8 @@ public class VirtualScreenTests
         Assert.Equal(3, _screen.DisplayDevicesCount);
         Assert.Null(_screen.FindScreen(new PhysicalMonitorInstanceId("MON-X")));
         Assert.Null(_screen.FindScreen(null));
+        Assert.Equal(new PixelRect(1920, 0, 1280, 1024), _screen.GetScreenBounds(C));
+        Assert.Equal(new PixelRect(Rect.Empty), _screen.GetScreenBounds(new PhysicalMonitorInstanceId("MON-X")));
 
         var duplicated = _screen.FindDisplayDevice(B);
         Assert.Same(duplicated, _screen.FindDisplayDevice(@"\\.\display2"));
@@ -74,7 +76,11 @@ public class VirtualScreenTests
     {
         _displays.Remove(@"\\.\DISPLAY3");
 
-        _configurationProvider.SetPhysicalMonitorInstanceId(new Uri("tobii-ttp://IS4-" + Guid.NewGuid().ToString("N")), A);
+        // The change arrives while a caller goes through the devices.
+        foreach (var displayDevice in _screen.AllSystemDisplayDevices)
+        {
+            _configurationProvider.SetPhysicalMonitorInstanceId(new Uri("tobii-ttp://IS4-" + Guid.NewGuid().ToString("N")), A);
+        }
 
         Assert.Equal(2, _screen.DisplayDevicesCount);
         Assert.Null(_screen.FindScreen(D));

@@ -31,8 +31,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup
 
         public bool Equals(EyeTrackerParameters other)
         {
-            return Pivot.Equals(other.Pivot) && StandHeight.Equals(other.StandHeight) &&
-                   StandLength.Equals(other.StandLength);
+            return Pivot.Equals(other.Pivot) && StandHeight == other.StandHeight &&
+                   StandLength == other.StandLength;
         }
 
         public override int GetHashCode()
@@ -40,8 +40,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup
             unchecked
             {
                 var hashCode = Pivot.GetHashCode();
-                hashCode = (hashCode*397) ^ StandHeight.GetHashCode();
-                hashCode = (hashCode*397) ^ StandLength.GetHashCode();
+                hashCode = (hashCode*397) ^ (StandHeight?.GetHashCode() ?? 0);
+                hashCode = (hashCode*397) ^ (StandLength?.GetHashCode() ?? 0);
                 return hashCode;
             }
         }

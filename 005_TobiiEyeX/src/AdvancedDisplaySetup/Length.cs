@@ -99,7 +99,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup
 
         public static bool operator ==(Length length1, Length length2)
         {
-            return length1.Equals(length2);
+            return ReferenceEquals(length1, length2) || (!ReferenceEquals(length1, null) && length1.Equals(length2));
         }
 
         public static bool operator !=(Length length1, Length length2)

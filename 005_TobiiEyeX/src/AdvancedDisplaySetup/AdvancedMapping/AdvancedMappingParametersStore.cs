@@ -29,6 +29,9 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
             var lengthUnit = parameters.SelectedLengthUnit;
             var angleUnit = parameters.SelectedAngleUnit;
 
+            _rootNode.RemoveAll();
+            _xmlDocument.RemoveAll();
+            _xmlDocument.AppendChild(_rootNode);
             AddXmlNode(() => parameters.EyeTrackerToMonitorXOffset, parameters.EyeTrackerToMonitorXOffset.AsSpecifiedLengthUnit(lengthUnit).ToString(CultureInfo.InvariantCulture));
             AddXmlNode(() => parameters.EyeTrackerToMonitorYOffset, parameters.EyeTrackerToMonitorYOffset.AsSpecifiedLengthUnit(lengthUnit).ToString(CultureInfo.InvariantCulture));
             AddXmlNode(() => parameters.EyeTrackerToMonitorZOffset, parameters.EyeTrackerToMonitorZOffset.AsSpecifiedLengthUnit(lengthUnit).ToString(CultureInfo.InvariantCulture));

@@ -17,6 +17,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
             _eyeTrackerDiscovery = eyeTrackerDiscovery;
             _backgroundWorker = backgroundWorkerFactory.CreateLocalizableBackgroundWorker();
             _backgroundWorker.WorkerSupportsCancellation = true;
+            _backgroundWorker.DoWork += ReadEyeTrackerData;
+            _backgroundWorker.RunWorkerCompleted += (sender, args) => RaiseCompleted();
         }
 
         public event EventHandler<GenericEventArgs<CachedEyeTrackerData>> Completed;
@@ -31,8 +33,6 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
                 return;
             }
             EyeTrackerData = null;
-            _backgroundWorker.DoWork += ReadEyeTrackerData;
-            _backgroundWorker.RunWorkerCompleted += (sender, args) => RaiseCompleted();
             _backgroundWorker.RunWorkerAsync();
         }
 

@@ -110,6 +110,11 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.Connection
 
     private void SaveEyeTrackerAndMonitorInfoCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
+      if (e.Error != null)
+      {
+        HandleSaveConfigurationsError(e.Error);
+      }
+
       RaiseCompleted();
     }
 

@@ -184,7 +184,9 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
 
         if (p.MonitorXAxisRotation != MonitorXAxisRotation)
           return false;
-        
+
+        if (p.SelectedLengthUnit != SelectedLengthUnit || p.SelectedAngleUnit != SelectedAngleUnit)
+          return false;
       }
 
       return true;

@@ -81,7 +81,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
         return false;
       }
 
-      if (!ReferenceEquals(mapping.Parameters, Parameters)) {
+      if (!Equals(mapping.Parameters, Parameters)) {
         return false;
       }
 

@@ -46,7 +46,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
     {
       _tetConfig = tetConfig;
       _configurationProvider = configurationProvider;
-      _configurationProvider.ConfigurationChanged += (sender, args) => Refresh();
+      _configurationProvider.ConfigurationChanged += ConfigurationProviderOnConfigurationChanged;
       _configurationProvider.DisplaySettingsChanged += ConfigurationProviderOnDisplaySettingsChanged;
     }
 
@@ -59,7 +59,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
       {
         lock (_lockObject)
         {
-          return _allSystemDisplayDevices;
+          return _allSystemDisplayDevices.ToList();
         }
       }
     }
@@ -139,7 +139,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
 
     public PixelRect GetScreenBounds(PhysicalMonitorInstanceId monitorInstanceId)
     {
-      return FindScreen(monitorInstanceId).Bounds;
+      var screen = FindScreen(monitorInstanceId);
+      return screen == null ? new PixelRect(System.Windows.Rect.Empty) : screen.Bounds;
     }
 
     /// <summary>
@@ -308,6 +309,11 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
 
     protected override void Dispose(bool disposeManaged)
     {
+      if (disposeManaged)
+      {
+        _configurationProvider.ConfigurationChanged -= ConfigurationProviderOnConfigurationChanged;
+        _configurationProvider.DisplaySettingsChanged -= ConfigurationProviderOnDisplaySettingsChanged;
+      }
     }
 
     /// <summary>
@@ -450,6 +456,11 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
     private void Refresh()
     {
       InitializeScreens(EnumerateTetConfigScreens());
+    }
+
+    private void ConfigurationProviderOnConfigurationChanged(object sender, EventArgs eventArgs)
+    {
+      Refresh();
     }
 
     private void ConfigurationProviderOnDisplaySettingsChanged(object sender, EventArgs eventArgs)

@@ -16,7 +16,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection
         public DisplayArea DisplayArea { get; private set; }
         public bool Equals(EyeTrackerData other)
         {
-            return ExtendedDeviceInfo.Equals(other.ExtendedDeviceInfo);
+            return ExtendedDeviceInfo.Equals(other.ExtendedDeviceInfo) && DisplayArea == other.DisplayArea;
         }
 
         public override int GetHashCode()

@@ -31,7 +31,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
     public IEnumerable<EyeTrackerData> DetectedEyeTrackers {
       get {
         lock (_deviceInfos) {
-          return _deviceInfos;
+          return _deviceInfos.ToList();
         }
       }
     }

@@ -13,7 +13,7 @@ namespace Tobii.EyeX.Configuration.Common
                 return Path.GetDirectoryName(filePath);
             }
 
-            return Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         }
 
         public static string GetFileName(string filePath)

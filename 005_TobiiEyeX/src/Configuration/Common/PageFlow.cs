@@ -227,6 +227,8 @@ namespace Tobii.EyeX.Configuration.Common
         protected void RunCurrentPage()
         {
             PerformPageInitializationActions();
+			CurrentPageModel.IsNextEnabledChanged -= OnIsNextEnabledChanged;
+			CurrentPageModel.IsBackEnabledChanged -= OnIsBackEnabledChanged;
 			CurrentPageModel.IsNextEnabledChanged += OnIsNextEnabledChanged;
 			CurrentPageModel.IsBackEnabledChanged += OnIsBackEnabledChanged;
             CurrentPageModel.Run();

@@ -81,8 +81,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.ViewModels
 
         private static string GetDefaultFilePath()
         {
-            var personalDirectory = Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
-            if (personalDirectory != null)
+            var personalDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            if (!string.IsNullOrEmpty(personalDirectory))
             {
                 return Path.Combine(personalDirectory, DefaultFileName);
             }

@@ -60,6 +60,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.ViewModels
                                                        _saveConfigurationsPageModel);
 
             _pageFlow.CurrentPageChanged += CurrentPageChangedHandler;
+            _pageFlow.Done += (d, e) => RaiseCompleted(MappingResult.Success);
         }
 
         public event EventHandler<GenericEventArgs<MappingResult>> Completed;
@@ -210,11 +211,6 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.ViewModels
             }
 
             _pageFlow.EyeTrackerData = _cachedEyeTrackerData;
-            _pageFlow.Done += (d, e) =>
-                              {
-                                  StopMapping();
-                                  RaiseCompleted(MappingResult.Success);
-                              };
             _pageFlow.Run();
         }
 

@@ -101,6 +101,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.ViewModels
             ErrorMessage = string.Empty;
             SavingInProgress = true;
 
+            _saveConfigurationWorker.Completed -= SaveConfigurationWorkerOnDone;
             _saveConfigurationWorker.Completed += SaveConfigurationWorkerOnDone;
             _saveConfigurationWorker.Start(EyeTrackerData, PhysicalMonitorInstanceId, EyeTrackerToMonitorMapping);
         }

@@ -116,8 +116,11 @@ static class Program
         ["Image effects"] = () => Find<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>("Main Camera") == null ? "removed" : "on",
         ["Crosshair"] = () => Find<CanvasGroup>("Crosshair").alpha > 0.5f ? "shown" : "hidden",
         ["Crosshair text"] = () => Find<CanvasGroup>("CrosshairText").alpha > 0.5f ? "shown" : "hidden",
-        ["Laser beam"] = () => OnOff(((GameObject)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeamGameObject")).activeSelf
-            && ((LineRenderer)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeam")).enabled),
+        ["Laser beam"] = () =>
+        {
+            var beam = (LineRenderer)Field(Find<LaserCannon>("Main Camera"), "_instantiatedLaserBeam");
+            return OnOff(beam.enabled && beam.gameObject.activeSelf);
+        },
         ["Asteroids shot"] = () => UnityEngine.Object.FindObjectOfType<MainSceneManager>().AsteroidsShotCounter.ToString(),
         ["Explosion"] = () => GameObject.Find("Explosion(Clone)") != null ? "burning" : Shown.ContainsKey("Explosion") ? "gone" : null,
         ["Exit button"] = () => Find<Light>("ExitButtonLight").intensity > 0.5f ? "lit" : "dark",

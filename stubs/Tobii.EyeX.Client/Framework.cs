@@ -1,5 +1,5 @@
 // Stand-in for the vendor's .NET EyeX client (Tobii.EyeX.Framework): the type names the
-// client-foundation interfaces (003) name; they use no members of them.
+// client-foundation interfaces (Tobii.EyeX.Client.Foundation) name; they use no members of them.
 namespace Tobii.EyeX.Framework
 {
     public interface IInteractor

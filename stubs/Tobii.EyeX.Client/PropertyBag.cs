@@ -1,5 +1,5 @@
 // Stand-in for the vendor's .NET EyeX client (Tobii.EyeX.Common.PropertyBag): the type name
-// that IGlobalInteractor (003) extends; it uses no members of it.
+// that IGlobalInteractor (Tobii.EyeX.Client.Foundation) extends; it uses no members of it.
 namespace Tobii.EyeX.Common.PropertyBag
 {
     public interface IMutablePropertyBag

@@ -40,7 +40,7 @@ namespace Frontend.Services
         /// null.
         /// </summary>
         private BundleManifest _manifest;
-        private IAppOrchestrator _appOrcestrator;
+        private IAppOrchestrator _appOrchestrator;
         private ILogger _logger;
 
         public InstallerGuideActions CurrentInstallerGuideAction { get; set; }
@@ -54,7 +54,7 @@ namespace Frontend.Services
 
         #region Constructor
 
-        public BurnOrchestrator(ILogger logger, ManifestResolver resolver, BurnDetector detector, BurnPlaner planer, BurnApplier applier, IEventAggregator events, IAppOrchestrator appOrcestrator)
+        public BurnOrchestrator(ILogger logger, ManifestResolver resolver, BurnDetector detector, BurnPlaner planer, BurnApplier applier, IEventAggregator events, IAppOrchestrator appOrchestrator)
         {
             _logger = logger;
 
@@ -64,7 +64,7 @@ namespace Frontend.Services
             _applier = applier;
             _events = events;
 
-            _appOrcestrator = appOrcestrator;
+            _appOrchestrator = appOrchestrator;
 
             IsUpdate = false;
         }
@@ -237,7 +237,7 @@ namespace Frontend.Services
             {
                 // Quits only in silent mode. In full display mode the application stays open after
                 // apply finishes.
-                _appOrcestrator.Quit();
+                _appOrchestrator.Quit();
             }
         }
     }

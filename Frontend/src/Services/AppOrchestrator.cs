@@ -23,15 +23,15 @@ namespace Frontend.Services
         private Host _eyeXHost;
         private IBurnContext _burnContext;
         private IContext _eyeXContext;
-        private IEulaLinkManager _eulaLinkOpener;
+        private IEulaLinkManager _eulaLinkManager;
         private ILogger _logger;
 
-        public AppOrchestrator(Application application, IBurnContext burnContext, ILogger logger, IEulaLinkManager eulaLinkOpener)
+        public AppOrchestrator(Application application, IBurnContext burnContext, ILogger logger, IEulaLinkManager eulaLinkManager)
         {
             _application = application;
             _burnContext = burnContext;
             _logger = logger;
-            _eulaLinkOpener = eulaLinkOpener;
+            _eulaLinkManager = eulaLinkManager;
         }
 
         public void InitializeMainWindow()

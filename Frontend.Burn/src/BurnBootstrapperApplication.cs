@@ -146,7 +146,7 @@ namespace Frontend.Burn
         /// </summary>
         private void InitializeCaliburn()
         {
-            var bootstrapper = new BurnBootstrapper(this);
+            new BurnBootstrapper(this);
         }
     }
 }

@@ -5,15 +5,15 @@ public class MainSceneManagerController : MonoBehaviour
     public float AutoStartHyperSpeedAfter = 1;
     public float DelayHyperSpeedSound;
 
-    private MainSceneManager _introSceneManager;
+    private MainSceneManager _mainSceneManager;
     private ApplicationManager _applicationManager;
 
     private void Start()
     {
         _applicationManager = ApplicationManager.GetInstance();
-        _introSceneManager = MainSceneManager.GetInstance();
-        _introSceneManager.AutoStartHyperSpeedAfter = AutoStartHyperSpeedAfter;
-        _introSceneManager.DelayHyperSpeedSound = DelayHyperSpeedSound;
+        _mainSceneManager = MainSceneManager.GetInstance();
+        _mainSceneManager.AutoStartHyperSpeedAfter = AutoStartHyperSpeedAfter;
+        _mainSceneManager.DelayHyperSpeedSound = DelayHyperSpeedSound;
     }
 	
 	private void Update ()

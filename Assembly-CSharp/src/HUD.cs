@@ -197,14 +197,14 @@ public class HUD : MonoBehaviour
 
 	private void HandleShowQuestLog()
 	{
-		HandleShowingGeneralMessage();
+		HandleShowingQuestMessage();
 		if (_currentHudState == HudState.ShowQuestLog)
 		{
-			HandleShowingQuestMessage();
+			HandleShowingGeneralMessage();
 		}
 	}
 
-	private void HandleShowingQuestMessage()
+	private void HandleShowingGeneralMessage()
 	{
 		if (_generalMessagesIndex >= _generalMessages.Count)
 		{
@@ -224,7 +224,7 @@ public class HUD : MonoBehaviour
 		_currentHudState = HudState.Updating;
 	}
 
-	private void HandleShowingGeneralMessage()
+	private void HandleShowingQuestMessage()
 	{
 		if (_questLogIndex >= _questLogList.Count)
 		{

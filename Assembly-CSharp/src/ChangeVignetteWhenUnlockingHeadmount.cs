@@ -32,11 +32,11 @@ public class ChangeVignetteWhenUnlockingHeadmount : MonoBehaviour
 	        }
 
 	        _activated = true;
-	        StartCoroutine(ChangeSaturation());
+	        StartCoroutine(ChangeVignette());
 	    }
     }
 
-    private IEnumerator ChangeSaturation()
+    private IEnumerator ChangeVignette()
     {
         var elapsed = 0.0f;
         while (elapsed < Duration)

@@ -51,7 +51,7 @@ public class AsteriodEmitter : MonoBehaviour
             var rotation = Random.rotation;
 
             // Instantiate the object.
-            GameObject obj = (GameObject)Instantiate(EmittedObject[assetIndex],
+            GameObject obj = Instantiate(EmittedObject[assetIndex],
                 position,
                 rotation);
             obj.transform.localPosition = obj.transform.TransformPoint(LocalPosition * 10);

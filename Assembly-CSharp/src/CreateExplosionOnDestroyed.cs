@@ -7,7 +7,7 @@ public class CreateExplosionOnDestroyed : MonoBehaviour {
 
     void OnDestroy() {
         if (_isQuitting) return;
-        var particle = (GameObject)Instantiate(ExplosionParicleEffect, transform.position, Random.rotation);
+        var particle = Instantiate(ExplosionParicleEffect, transform.position, Random.rotation);
         Destroy(particle, ExplosionLife);
     }
 

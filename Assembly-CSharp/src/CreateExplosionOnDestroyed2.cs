@@ -11,7 +11,7 @@ public class CreateExplosionOnDestroyed2 : MonoBehaviour {
     void OnDestroy()
     {
         if (_isQuitting) return;
-        GameObject particle = (GameObject)Instantiate(ExplosionParicleEffect, this.transform.position, Random.rotation);
+        GameObject particle = Instantiate(ExplosionParicleEffect, this.transform.position, Random.rotation);
         Destroy(particle, ExplosionLife);
     }
 }

@@ -19,7 +19,7 @@ public class LaserCannon : MonoBehaviour {
 	
 		_laserCannonCrosshair = this.GetComponent<LaserCannonCrosshair>();
 
-		_instantiatedLaserBeamGameObject = Instantiate(_laserBeam, this.transform.position, Quaternion.identity) as GameObject;
+		_instantiatedLaserBeamGameObject = Instantiate(_laserBeam, this.transform.position, Quaternion.identity);
 		_instantiatedLaserBeamGameObject.SetActive(false);			//Deactivate the beamobject
 
 		_instantiatedLaserBeam = _instantiatedLaserBeamGameObject.GetComponent<LineRenderer>();

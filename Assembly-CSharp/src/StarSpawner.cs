@@ -29,7 +29,7 @@ public class StarSpawner : MonoBehaviour
             float distance = UnityEngine.Random.Range(1, MaxRadiusOffset);
             Vector3 spawnPosition = UnityEngine.Random.onUnitSphere * Radius * distance + transform.position;
 
-            GameObject starInstance = Instantiate(StarPrefab, spawnPosition, StarPrefab.transform.rotation) as GameObject;
+            GameObject starInstance = Instantiate(StarPrefab, spawnPosition, StarPrefab.transform.rotation);
 
             LineRenderer lr = starInstance.GetComponent<LineRenderer>();
 

@@ -16,7 +16,7 @@ public class StarSpawnerIntro : MonoBehaviour
             var position = Random.insideUnitSphere * Radius + transform.position;
 
             var star =
-                Instantiate(StarPrefab, position, StarPrefab.transform.rotation) as GameObject;
+                Instantiate(StarPrefab, position, StarPrefab.transform.rotation);
 
             var lineRenderer = star.GetComponent<LineRenderer>();
             if (Random.Range(0, 100) > 90)

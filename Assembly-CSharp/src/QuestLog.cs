@@ -13,7 +13,7 @@ public class QuestLog
         var values = Enum.GetValues(typeof(QuestLogItem));
         foreach (var value in values)
         {
-            _questLogDictionary.Add((QuestLogItem)(int)value, false);
+            _questLogDictionary.Add((QuestLogItem)value, false);
         }
     }
 

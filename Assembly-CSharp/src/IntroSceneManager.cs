@@ -21,22 +21,16 @@ public class IntroSceneManager : MonoBehaviour
 
     public bool ShowLogo()
     {
-        var result = Time.timeSinceLevelLoad >= ShowLogoDelay ? true : false;
-
-        return result;
+        return Time.timeSinceLevelLoad >= ShowLogoDelay;
     }
 
     public bool StartHyperSpeed()
     {
-        var result = Time.timeSinceLevelLoad >= StartHyperSpeedDelay ? true : false;
-
-        return result;
+        return Time.timeSinceLevelLoad >= StartHyperSpeedDelay;
     }
 
     public bool StartHyperSpeedSound()
     {
-        var result = Time.timeSinceLevelLoad >= StartHyperSpeedSoundDelay ? true : false;
-
-        return result;
+        return Time.timeSinceLevelLoad >= StartHyperSpeedSoundDelay;
     }
 }

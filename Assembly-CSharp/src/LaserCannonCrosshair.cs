@@ -347,7 +347,7 @@ public class LaserCannonCrosshair : MonoBehaviour
     public bool HasRechedTargetCenter ()
     {
         // True once the snap phase has completed since the last ResetTarget.
-        return _elapsedTimeSinceAssignedToNewTarget >= HasReachedTargetCenterThreshold ? true : false;
+        return _elapsedTimeSinceAssignedToNewTarget >= HasReachedTargetCenterThreshold;
     }
 
     public void ResetTarget ()

@@ -34,8 +34,7 @@ public class MainSceneManager : MonoBehaviour
 
     public bool ShouldAutoStartHyperSpeed()
     {
-        var x = Time.timeSinceLevelLoad >= AutoStartHyperSpeedAfter ? true : false;
-        return x;
+        return Time.timeSinceLevelLoad >= AutoStartHyperSpeedAfter;
     }
 
     public void InvokeCameraIsInHeadPosition()

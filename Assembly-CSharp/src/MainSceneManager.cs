@@ -23,9 +23,9 @@ public class MainSceneManager : MonoBehaviour
     {
         if (_instance == null)
         {
-            var x = new GameObject();
-            x.name = "MainSceneManager";
-            _instance = (MainSceneManager)x.AddComponent(typeof(MainSceneManager));
+            var go = new GameObject();
+            go.name = "MainSceneManager";
+            _instance = (MainSceneManager)go.AddComponent(typeof(MainSceneManager));
             _questLog = new QuestLog();
         }
         return _instance;

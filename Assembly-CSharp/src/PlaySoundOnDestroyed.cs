@@ -13,15 +13,15 @@ public class PlaySoundOnDestroyed : MonoBehaviour
 	{
 	    if(_isQuitting) // Skip during shutdown  
 	        return;
-        var x = new GameObject();
-        x.name = "Sound from: " + gameObject.name;
-        x.transform.position = transform.position;
+        var soundObject = new GameObject();
+        soundObject.name = "Sound from: " + gameObject.name;
+        soundObject.transform.position = transform.position;
 
-        var source = (AudioSource)x.AddComponent(typeof(AudioSource));
+        var source = (AudioSource)soundObject.AddComponent(typeof(AudioSource));
 	    var clip = (AudioClip) Resources.Load("Sound/Meteroites/Explosion2", typeof (AudioClip));
 
 	    source.PlayOneShot(clip);
-        Destroy(x, clip.length);
+        Destroy(soundObject, clip.length);
     }
 
     void OnApplicationQuit()

@@ -75,8 +75,8 @@ public class LaserCannon : MonoBehaviour {
 		//set laserbeam pointstage
 		_laserCannonCrosshair.SetTargetCenterPosition(_gazedObject.transform.position);
 		_instantiatedLaserBeam.SetPosition(0, _gazedObject.transform.position);
-		var targetCenterPos = new Vector3(this.transform.position.x, this.transform.position.y-2f, this.transform.position.z);
-		_instantiatedLaserBeam.SetPosition(1, targetCenterPos);
+		var beamOrigin = new Vector3(this.transform.position.x, this.transform.position.y-2f, this.transform.position.z);
+		_instantiatedLaserBeam.SetPosition(1, beamOrigin);
 
 		
 		//Shoot Asteroid

@@ -13,8 +13,8 @@ public class MonitorColor : MonoBehaviour
     void Awake()
     {
         onOffID = Shader.PropertyToID("_MonitorOn");
-        var dasRenderer = Monitor.GetComponent<Renderer>();
-        _monitorMaterial = dasRenderer.material;
+        var monitorRenderer = Monitor.GetComponent<Renderer>();
+        _monitorMaterial = monitorRenderer.material;
     }
 
     void Start()

@@ -27,10 +27,9 @@ public class MouseVisibility : MonoBehaviour
     /// </summary>
     public static void TrySettingCursorVisiblity(bool isVisible)
     {
-        bool show = true;
         bool curVisibility = Cursor.visible;
 
-        if (curVisibility == false && isVisible == show)
+        if (curVisibility == false && isVisible)
         {
             _visibilityCounter++;
             SetCursorVisibility(true);
@@ -49,7 +48,7 @@ public class MouseVisibility : MonoBehaviour
 
             SetCursorVisibility(false);
         }
-        else if (curVisibility == true && isVisible == show)
+        else if (curVisibility == true && isVisible)
         {
             _visibilityCounter++;
         }

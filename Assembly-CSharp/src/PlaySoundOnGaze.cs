@@ -11,14 +11,12 @@ public class PlaySoundOnGaze : MonoBehaviour {
 
 	void HasGaze(bool hasGaze)
 	{
-		const bool shouldNotChangeDirection = true;
-
 		var isPlaying = _audioSourceComponent.isPlaying;
 		if (!isPlaying)
 		{
 			HandleIsNotPlaying(hasGaze);
 		}
-		else if (isPlaying == shouldNotChangeDirection)
+		else if (isPlaying)
 		{
 			HandleIsPlaying(hasGaze);
 		}

@@ -38,12 +38,11 @@ public class VerifyTrackerConnection : MonoBehaviour
 
 	void Update ()
 	{
-	    const bool hasActivated = true;
 	    if (_hasActivatedIntro == false)
 	    {
 	        HandleWhenNotActivated();
 	    }
-	    else if (_hasActivatedIntro == hasActivated)
+	    else if (_hasActivatedIntro)
 	    {
             HandleWhenActivated();
         }

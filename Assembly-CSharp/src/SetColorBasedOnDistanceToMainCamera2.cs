@@ -28,8 +28,8 @@ public class SetColorBasedOnDistanceToMainCamera2 : MonoBehaviour {
 		}
 		
 		var difference = FarDistance - CloseDistance;
-		var campos = distance - CloseDistance;
-		var newDistance = 1-(campos/difference);
+		var deltaDistance = distance - CloseDistance;
+		var newDistance = 1-(deltaDistance/difference);
 
 		rend.material.SetFloat(camDistanceID, newDistance);
 		

@@ -354,21 +354,21 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
       var globalScopedMonitorIndex = 0;
 
       // Start the iteration at displayDeviceIndex == 0;
-      for (var monitorDeviceName = _tetConfig.GetDisplayDeviceName(displayDeviceIndex);
-        monitorDeviceName != null;
-        monitorDeviceName = _tetConfig.GetDisplayDeviceName(++displayDeviceIndex))
+      for (var displayDeviceName = _tetConfig.GetDisplayDeviceName(displayDeviceIndex);
+        displayDeviceName != null;
+        displayDeviceName = _tetConfig.GetDisplayDeviceName(++displayDeviceIndex))
       {
-        var displayDevice = new DisplayDevice(monitorDeviceName);
+        var displayDevice = new DisplayDevice(displayDeviceName);
 
         // Start the iteration at monitorIndex == 0;
         int monitorIndex;
         for (monitorIndex = 0; ; monitorIndex++)
         {
           // Extract the name of the monitor with index monitorIndex
-          var deviceName = _tetConfig.GetMonitorDeviceName(monitorDeviceName, monitorIndex);
+          var monitorDeviceName = _tetConfig.GetMonitorDeviceName(displayDeviceName, monitorIndex);
 
           // Until we have found all monitors
-          if (deviceName == null)
+          if (monitorDeviceName == null)
           {
             break;
           }
@@ -376,7 +376,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
           try
           {
             // Get the PhysicalMonitorInstanceId of monitorDeviceName
-            var monitorInstanceId = _tetConfig.GetMonitorByDeviceName(deviceName);
+            var monitorInstanceId = _tetConfig.GetMonitorByDeviceName(monitorDeviceName);
 
             // Get the rectangular bounds (in pixel coordinates) of the monitor in question.
             // GetDisplayDeviceBounds returns the monitor bounds regardless of which overload of this method is used.
@@ -394,7 +394,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
               // Failed to find native resolution of monitor 
               var warningLogMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture,
                 "VirtualScreen: GetNativeResolution of monitorInstanceId with device name {0} failed! We estimate to scrren bounds with width = {1} and height = {2}",
-                deviceName,
+                monitorDeviceName,
                 monitorBounds.Width,
                 monitorBounds.Height);
               this.LogWarning(warningLogMessage);
@@ -411,7 +411,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
           catch (TobiiConfigurationException)
           {
             // Some error while trying to create screen, log it and continue
-            this.LogWarning("VirtualScreen: Failed to get monitor instance id or bounds for monitorDeviceName " + deviceName);
+            this.LogWarning("VirtualScreen: Failed to get monitor instance id or bounds for monitorDeviceName " + monitorDeviceName);
           }
           finally
           {

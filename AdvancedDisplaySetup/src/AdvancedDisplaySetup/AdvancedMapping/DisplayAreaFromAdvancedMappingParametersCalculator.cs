@@ -50,29 +50,29 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping
 
         private static DisplayArea RotateAroundLowerLeftCorner(DisplayArea displayArea, Matrix3D monitorRotation)
         {
-            var bottomRight = displayArea.BottomLeft;
+            var bottomLeft = displayArea.BottomLeft;
             var topLeft = Vector3D.Multiply(displayArea.TopLeft.ToVector3D(), monitorRotation).ToTetPoint();
             var topRight = Vector3D.Multiply(displayArea.TopRight.ToVector3D(), monitorRotation).ToTetPoint();
 
-            return new DisplayArea(topLeft, topRight, bottomRight);
+            return new DisplayArea(topLeft, topRight, bottomLeft);
         }
 
         private static DisplayArea Move(DisplayArea displayArea, Vector3D offset)
         {
-            var bottomRight = (displayArea.BottomLeft.ToVector3D() + offset).ToTetPoint();
+            var bottomLeft = (displayArea.BottomLeft.ToVector3D() + offset).ToTetPoint();
             var topLeft = (displayArea.TopLeft.ToVector3D() + offset).ToTetPoint();
             var topRight = (displayArea.TopRight.ToVector3D() + offset).ToTetPoint();
 
-            return new DisplayArea(topLeft, topRight, bottomRight);
+            return new DisplayArea(topLeft, topRight, bottomLeft);
         }
 
         private static DisplayArea Move(DisplayArea displayArea, Vector3D direction, Length distance)
         {
-            var bottomRight = (displayArea.BottomLeft.ToVector3D() + direction*distance.AsMillimeters).ToTetPoint();
+            var bottomLeft = (displayArea.BottomLeft.ToVector3D() + direction*distance.AsMillimeters).ToTetPoint();
             var topLeft = (displayArea.TopLeft.ToVector3D() + direction*distance.AsMillimeters).ToTetPoint();
             var topRight = (displayArea.TopRight.ToVector3D() + direction*distance.AsMillimeters).ToTetPoint();
 
-            return new DisplayArea(topLeft, topRight, bottomRight);
+            return new DisplayArea(topLeft, topRight, bottomLeft);
         }
 
         private static DisplayArea Rotate(DisplayArea displayArea, Matrix3D rotationMatrix)

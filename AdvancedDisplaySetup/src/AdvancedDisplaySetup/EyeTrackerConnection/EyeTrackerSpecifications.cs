@@ -32,7 +32,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
 
     public static double GetTotalWidth(string modelName, NumberOfGuides numberOfGuides, double eyeTrackerWidth) {
 
-      if (numberOfGuides == 0 || numberOfGuides == NumberOfGuides.OneGuide) {
+      if (numberOfGuides == NumberOfGuides.NoGuides || numberOfGuides == NumberOfGuides.OneGuide) {
         return eyeTrackerWidth;
       }
 

@@ -15,7 +15,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
     private readonly IEyeTrackerSpecificationsProvider _eyeTrackerSpecificationsProvider;
     private readonly CustomLog _customLog;
 
-    private readonly List<EyeTrackerData> _deviceInfos = new List<EyeTrackerData>();
+    private readonly List<EyeTrackerData> _detectedEyeTrackers = new List<EyeTrackerData>();
 
     public EyeTrackerDiscovery(IConnectedEyeTrackerFactory connectedEyeTrackerFactory, IEyeTrackerSpecificationsProvider eyeTrackerSpecificationsProvider) {
       if (connectedEyeTrackerFactory == null) {
@@ -30,15 +30,15 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
 
     public IEnumerable<EyeTrackerData> DetectedEyeTrackers {
       get {
-        lock (_deviceInfos) {
-          return _deviceInfos.ToList();
+        lock (_detectedEyeTrackers) {
+          return _detectedEyeTrackers.ToList();
         }
       }
     }
 
     public void Reset() {
-      lock (_deviceInfos) {
-        _deviceInfos.Clear();
+      lock (_detectedEyeTrackers) {
+        _detectedEyeTrackers.Clear();
       }
     }
 
@@ -50,8 +50,8 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
     }
 
     public void DetectEyeTrackers() {
-      lock (_deviceInfos) {
-        _deviceInfos.Clear();
+      lock (_detectedEyeTrackers) {
+        _detectedEyeTrackers.Clear();
 
         List<string> deviceUrls;
         var result = Interop.ListDevices(out deviceUrls);
@@ -80,7 +80,7 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
               }
 
               var eyeTrackerData = new EyeTrackerData(new ExtendedDeviceInfo(deviceInfo, new Uri(deviceUrl), isConfigWritable, staticSpecifications), displayArea);
-              _deviceInfos.Add(eyeTrackerData);
+              _detectedEyeTrackers.Add(eyeTrackerData);
             }
           } catch (TobiiApiException ex) {
             this.LogWarning("EyeTrackerDiscovery: Could not connect or read data from eye tracker with uri " + deviceUrl + " " + ex);

@@ -72,14 +72,14 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.EyeTrackerConnection {
               var deviceInfo = eyetracker.GetDeviceInfo();
 
               // Try to get eyetracker specifics from dynamic means (read from eyetracker)
-              var staticSpecifications = TryGetDynamicGeometry(eyetracker, deviceInfo.Model);
+              var specifications = TryGetDynamicGeometry(eyetracker, deviceInfo.Model);
 
               // If unsuccessful, get it from eyetracker specification dictionary (hardcoded)
-              if (staticSpecifications == null) {
-                staticSpecifications = _eyeTrackerSpecificationsProvider.GetSpecifications(deviceInfo.Model);
+              if (specifications == null) {
+                specifications = _eyeTrackerSpecificationsProvider.GetSpecifications(deviceInfo.Model);
               }
 
-              var eyeTrackerData = new EyeTrackerData(new ExtendedDeviceInfo(deviceInfo, new Uri(deviceUrl), isConfigWritable, staticSpecifications), displayArea);
+              var eyeTrackerData = new EyeTrackerData(new ExtendedDeviceInfo(deviceInfo, new Uri(deviceUrl), isConfigWritable, specifications), displayArea);
               _detectedEyeTrackers.Add(eyeTrackerData);
             }
           } catch (TobiiApiException ex) {

@@ -6,13 +6,13 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.DisplayHandling
 {
   public class DisplayDeviceViewInfo
   {
-    public DisplayDeviceViewInfo(Rect normalizedBounds, AspectRatio aspectRatio, string presentationName, string displayDeviceInstanceId, IEnumerable<IScreen> monitorDeviceIds)
+    public DisplayDeviceViewInfo(Rect normalizedBounds, AspectRatio aspectRatio, string presentationName, string displayDeviceInstanceId, IEnumerable<IScreen> monitors)
     {
       NormalizedBounds = normalizedBounds;
       AspectRatio = aspectRatio;
       PresentationName = presentationName;
       DisplayDeviceInstanceId = displayDeviceInstanceId;
-      Monitors = new List<IScreen>(monitorDeviceIds);
+      Monitors = new List<IScreen>(monitors);
     }
 
     public Rect NormalizedBounds { get; private set; }

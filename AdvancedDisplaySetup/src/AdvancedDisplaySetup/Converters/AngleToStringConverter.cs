@@ -22,11 +22,11 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.Converters
             if (string.IsNullOrEmpty(angleString))
                 return null;
 
-            double angleDgrees;
-            if (!double.TryParse(angleString, out angleDgrees))
+            double angleDegrees;
+            if (!double.TryParse(angleString, out angleDegrees))
                 return null;
 
-            return Angle.FromDegrees(angleDgrees);
+            return Angle.FromDegrees(angleDegrees);
         }
     }
 }

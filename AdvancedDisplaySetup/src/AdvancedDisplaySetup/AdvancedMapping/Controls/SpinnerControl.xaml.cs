@@ -37,13 +37,13 @@ namespace Tobii.EyeX.AdvancedDisplaySetup.AdvancedMapping.Controls
             
             set
             {
-                decimal temp;
-                if(!decimal.TryParse(value, out temp))
+                decimal numericValue;
+                if(!decimal.TryParse(value, out numericValue))
                 {
                     return;
                 }
 
-                this._numericUpDown.Value = temp;
+                this._numericUpDown.Value = numericValue;
                 this.SetValue(FormattedValuePropertyKey, value);
             }
         }
